@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Bolle : MonoBehaviour {
+
+    public Material materialeBolle;
+    public GameObject[] bolle;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum FlipMode{ RightToLeft, LeftToRight };
+public enum Asse { x, y, z };
+
+/// <summary>
+/// Callback with no arguments and no result.
+/// </summary>
+public delegate void Invokable();
+
+public enum LeanProp{
+	position, localPosition, x, y, z, localX, localY, localZ, scale, color
+}
