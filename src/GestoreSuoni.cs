@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class GestoreSuoni : Singleton<GestoreSuoni>
 {
+    public enum Canale { SoundFx, Evento }
+
     public AudioSource[] canali;
 
     public void Play(AudioClip clip, float pitch = 1f, float randomPitch = 0f, float volume = 1f, int channel = 0, bool waitForComplete = false)

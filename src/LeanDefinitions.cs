@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public enum FlipMode{ RightToLeft, LeftToRight };
-public enum Asse { x, y, z };
 
 /// <summary>
 /// Callback with no arguments and no result.

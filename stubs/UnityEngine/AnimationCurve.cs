@@ -1,0 +1,105 @@
+// Stand-in for the Unity engine: AnimationCurve evaluated as Unity documents it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+    }
+
+    public class AnimationCurve
+    {
+        readonly List<Keyframe> m_Keys = new List<Keyframe>();
+
+        public WrapMode preWrapMode = WrapMode.ClampForever;
+        public WrapMode postWrapMode = WrapMode.ClampForever;
+
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get => m_Keys.ToArray();
+            set
+            {
+                m_Keys.Clear();
+                if (value != null) m_Keys.AddRange(value);
+                m_Keys.Sort((p, q) => p.time.CompareTo(q.time));
+            }
+        }
+
+        public int length => m_Keys.Count;
+
+        // Returns the new key's index, or -1 if a key already exists at that time.
+        public int AddKey(Keyframe key)
+        {
+            int i = 0;
+            while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
+            if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
+            m_Keys.Insert(i, key);
+            return i;
+        }
+
+        // Like Unity, the new key gets smooth tangents from its neighbours.
+        public int AddKey(float time, float value)
+        {
+            int i = AddKey(new Keyframe(time, value));
+            if (i < 0) return i;
+            float slopeIn = 0f, slopeOut = 0f;
+            bool hasPrev = i > 0, hasNext = i < m_Keys.Count - 1;
+            if (hasPrev) slopeIn = Slope(m_Keys[i - 1], m_Keys[i]);
+            if (hasNext) slopeOut = Slope(m_Keys[i], m_Keys[i + 1]);
+            float tangent = hasPrev && hasNext ? (slopeIn + slopeOut) * 0.5f : hasPrev ? slopeIn : slopeOut;
+            m_Keys[i] = new Keyframe(time, value, tangent, tangent);
+            return i;
+        }
+
+        static float Slope(Keyframe a, Keyframe b) => b.time != a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
+
+        public float Evaluate(float time)
+        {
+            int n = m_Keys.Count;
+            if (n == 0) return 0f;
+            if (n == 1) return m_Keys[0].value;
+            float start = m_Keys[0].time, end = m_Keys[n - 1].time, span = end - start;
+            if (time < start || time > end)
+            {
+                WrapMode mode = time < start ? preWrapMode : postWrapMode;
+                if (mode == WrapMode.Loop && span > 0f) time = start + Mathf.Repeat(time - start, span);
+                else if (mode == WrapMode.PingPong && span > 0f) time = start + Mathf.PingPong(time - start, span);
+                else return time < start ? m_Keys[0].value : m_Keys[n - 1].value;
+            }
+            int i = 0;
+            while (i < n - 2 && time >= m_Keys[i + 1].time) i++;
+            Keyframe k0 = m_Keys[i], k1 = m_Keys[i + 1];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+            float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * k0.outTangent * dt
+                 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * k1.inTangent * dt;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+    }
+}

@@ -1,0 +1,66 @@
+// Stand-in for the Unity engine: the particle system as data (play state, main module). Nothing is simulated or drawn.
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        public struct MinMaxGradient
+        {
+            public Color color, colorMin, colorMax;
+            public MinMaxGradient(Color color) { this.color = colorMin = colorMax = color; }
+            public MinMaxGradient(Color min, Color max) { color = max; colorMin = min; colorMax = max; }
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+        }
+
+        /// <summary>A view on the system: what is set here is set on the system.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) => this.system = system;
+            public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value; }
+            public float duration { get => system.duration; set => system.duration = value; }
+            public bool loop { get => system.loop; set => system.loop = value; }
+        }
+
+        MinMaxGradient startColor = Color.white;
+        float duration = 5f;
+        bool loop = true;
+        bool playing;
+        float elapsed, stamp;
+
+        public MainModule main => new MainModule(this);
+        /// <summary>Particles emitted since the last Clear (none die: nothing is simulated).</summary>
+        public int particleCount { get; private set; }
+        /// <summary>Seconds since Play; a system that does not loop stops playing after its duration.</summary>
+        public float time
+        {
+            get
+            {
+                if (!playing) return elapsed;
+                float t = elapsed + Time.time - stamp;
+                if (loop || t < duration) return loop && duration > 0 ? t % duration : t;
+                playing = false;
+                return elapsed = 0;
+            }
+        }
+        public bool isPlaying { get { float _ = time; return playing; } }
+
+        public void Play(bool withChildren = true)
+        {
+            if (isPlaying) return;
+            playing = true;
+            stamp = Time.time;
+        }
+        public void Pause(bool withChildren = true)
+        {
+            if (!isPlaying) return;
+            elapsed = time;
+            playing = false;
+        }
+        public void Stop(bool withChildren = true) { playing = false; elapsed = 0; }
+        public void Clear(bool withChildren = true) => particleCount = 0;
+        public void Emit(int count) => particleCount += count;
+
+        /// <summary>A copy keeps the main module's settings and starts stopped and empty.</summary>
+        internal override void OnCloned(Component original) { playing = false; elapsed = 0; particleCount = 0; }
+    }
+}

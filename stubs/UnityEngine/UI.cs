@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine: the UI (Graphic, Image, Text, InputField, VertexHelper, CanvasGroup); meshes are built as data, nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    /// <summary>The mesh a graphic fills in OnPopulateMesh.</summary>
+    public class VertexHelper
+    {
+        readonly List<Vector3> positions = new List<Vector3>();
+        readonly List<Color> colors = new List<Color>();
+        readonly List<Vector2> uvs = new List<Vector2>();
+        readonly List<int> indices = new List<int>();
+        public int currentVertCount => positions.Count;
+        public int currentIndexCount => indices.Count;
+        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
+        public void AddVert(Vector3 position, Color color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
+        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+    }
+
+    /// <summary>A UI element. Its mesh is built when it is enabled and, once dirtied, before the frame is drawn (after LateUpdate, as the canvas does).</summary>
+    public abstract class Graphic : UIBehaviour
+    {
+        Color m_Color = Color.white;
+        bool verticesDirty;
+        public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
+        public virtual bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        /// <summary>Vertices and indices of the mesh last built.</summary>
+        public int vertexCount { get; private set; }
+        public int indexCount { get; private set; }
+        public int rebuildCount { get; private set; }
+
+        public virtual void SetAllDirty() { SetMaterialDirty(); SetVerticesDirty(); }
+        public virtual void SetVerticesDirty() => verticesDirty = true;
+        public virtual void SetMaterialDirty() { }
+
+        public virtual void Rebuild()
+        {
+            verticesDirty = false;
+            var vh = new VertexHelper();
+            OnPopulateMesh(vh);
+            vertexCount = vh.currentVertCount;
+            indexCount = vh.currentIndexCount;
+            rebuildCount++;
+        }
+
+        /// <summary>Unity's default: one quad over the rect, in the graphic's colour.</summary>
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            Rect r = rectTransform != null ? rectTransform.rect : default;
+            vh.Clear();
+            vh.AddVert(new Vector3(r.xMin, r.yMin), color, new Vector2(0, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMax), color, new Vector2(0, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMax), color, new Vector2(1, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMin), color, new Vector2(1, 0));
+            vh.AddTriangle(0, 1, 2);
+            vh.AddTriangle(2, 3, 0);
+        }
+
+        protected override void OnEnable() => Rebuild();
+        protected virtual void LateUpdate() { if (verticesDirty) Rebuild(); }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        Sprite m_Sprite;
+        public Sprite sprite { get => m_Sprite; set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        string m_Text = "";
+        public virtual string text { get => m_Text; set { value ??= ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); } }
+    }
+
+    /// <summary>An editable field; setting text shows it in its textComponent.</summary>
+    public class InputField : UIBehaviour
+    {
+        string m_Text = "";
+        public Text textComponent;
+        public string text
+        {
+            get => m_Text;
+            set { m_Text = (value ?? "").Replace("\0", ""); if (textComponent) textComponent.text = m_Text; }
+        }
+    }
+}
