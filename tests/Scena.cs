@@ -24,5 +24,36 @@ public abstract class Scena : IDisposable
         return Singleton<Controller>.Instance;
     }
 
+    /// <summary>The screen point of a world point, through the main camera.</summary>
+    protected static Vector2 Schermo(Vector3 mondo) => Camera.main.WorldToScreenPoint(mondo);
+
+    /// <summary>One finger at a world point for one frame.</summary>
+    protected static void Tocca(Vector3 mondo, TouchPhase fase, int dito = 0, Vector2 delta = default)
+    {
+        Host.Touches(Host.Touch(Schermo(mondo), fase, dito, delta));
+        Host.Frames(1);
+    }
+
+    /// <summary>A tap: down for a frame, up for a frame, then no touch.</summary>
+    protected static void Tap(Vector3 mondo)
+    {
+        Tocca(mondo, TouchPhase.Began);
+        Tocca(mondo, TouchPhase.Ended);
+        Host.Touches();
+    }
+
+    /// <summary>A finger put down at one world point, moved to another over some frames, and lifted.</summary>
+    protected static void Trascina(Vector3 da, Vector3 a, int passi = 10)
+    {
+        Tocca(da, TouchPhase.Began);
+        for (int i = 1; i <= passi; i++)
+        {
+            Vector3 punto = Vector3.Lerp(da, a, (float)i / passi);
+            Tocca(punto, TouchPhase.Moved, 0, Schermo(punto) - Schermo(Vector3.Lerp(da, a, (float)(i - 1) / passi)));
+        }
+        Tocca(a, TouchPhase.Ended);
+        Host.Touches();
+    }
+
     public void Dispose() => Assert.Empty(Host.Exceptions);
 }
