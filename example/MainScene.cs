@@ -16,7 +16,7 @@ public static class MainScene
         camera.transform.position = new Vector3(0, 0, -10);
         Host.Create<EventSystem>("EventSystem");
 
-        GestoreSuoni suoni = Host.Create("GestoreSuoni", null, typeof(GestoreSuoni), typeof(AudioSource), typeof(AudioSource)).GetComponent<GestoreSuoni>();
+        GestoreSuoni suoni = Host.Create("GestoreSuoni", null, typeof(GestoreSuoni), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource)).GetComponent<GestoreSuoni>();
         suoni.canali = suoni.GetComponents<AudioSource>();
 
         Transform canvas = Host.Create("Canvas", null, typeof(RectTransform)).transform;

@@ -78,14 +78,13 @@ public class GestoreBubbleWrap : MonoBehaviour
         scoppiateTotale++;
         scrittaBolle.text = scoppiateTotale.ToString();
         scoppiate++;
+        Singleton<GestoreSuoni>.Instance.Play(suoniBolla[Random.Range(0, suoniBolla.Length)], 1f, 0.05f, 1f, 0, false);
         // When every bubble has popped, the count goes back to 0 and regeneration starts;
         // scoppiateTotale keeps growing for the display.
         if (scoppiate >= bolleDaGenerare)
         {
             StartCoroutine(RigeneraBolle());
         }
-
-        Singleton<GestoreSuoni>.Instance.Play(suoniBolla[Random.Range(0, suoniBolla.Length)], 1f, 0.05f, 1f, 0, false);
     }
 
     public IEnumerator RigeneraBolle()

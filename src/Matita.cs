@@ -48,6 +48,12 @@ public class Matita : MonoBehaviour
 
     public GameObject istruzioni;
     bool istruzioniAttive = true;
+
+    void Start()
+    {
+        MettiMatita();
+    }
+
     // Update is called once per frame
     void Update()
     {

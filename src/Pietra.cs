@@ -12,10 +12,8 @@ public class Pietra : MonoBehaviour {
 
 	public void CreaSasso(int numSasso, SassiZen creatore = null){
 		tipoPietra = numSasso;
-		// Meshes are read from the current controllerSassi before it is replaced by creatore, so
-		// the order matters; a null creatore clears it.
+		controllerSassi = creatore;
 		meshCollider.sharedMesh = controllerSassi.colliderSassi[numSasso];
 		meshFilter.sharedMesh = controllerSassi.meshSassi[numSasso];
-		controllerSassi = creatore;
 	}	
 }

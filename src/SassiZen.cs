@@ -69,8 +69,7 @@ public class SassiZen : MonoBehaviour
 
 	public void EntraPietra()
 	{
-		// At most numeroSassi - 1 stones ever enter, e.g. 9 of 10.
-		if (pietreMesse >= numeroSassi-1) {
+		if (pietreMesse >= numeroSassi) {
 			return;
 		}
 

@@ -283,8 +283,8 @@ public class Touchable : MonoBehaviour {
 			ClearConsole();
 		}
 		DebugPrint ("Press");
-        // Resets all per-gesture accumulators; oldPosizione equals posizione so the first keep
-        // frame has zero delta.
+        // Resets all per-gesture accumulators; the old positions equal the current ones so the first
+        // keep frame has zero delta.
         tocco.tempoTocco = 0;
         tocco.posizione = pos;
 		tocco.posizioneIniziale = pos;
@@ -292,6 +292,7 @@ public class Touchable : MonoBehaviour {
 		tocco.posizioneInizialeWorld = tocco.posizioneWorld;
 
         tocco.oldPosizione = tocco.posizione;
+        tocco.oldPosizioneWorld = tocco.posizioneWorld;
 
         tocco.tempoInizioTocco = Time.unscaledTime;
 

@@ -17,11 +17,25 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => runtime.Clear();
         protected Delegate[] Calls() => persistent.Concat(runtime).ToArray();
 
+        /// <summary>A listener with the argument the inspector gives it (an object of the copied hierarchy follows Instantiate onto its copy).</summary>
+        public void AddPersistentListener<A>(UnityAction<A> call, A argument) => persistent.Add((UnityAction)new Bound<A> { call = call, argument = argument }.Run);
+
+        interface IBound { Delegate CloneFor(Dictionary<object, object> map); }
+        sealed class Bound<A> : IBound
+        {
+            internal UnityAction<A> call;
+            internal A argument;
+            internal void Run() => call(argument);
+            static T Map<T>(T o, Dictionary<object, object> map) => o != null && map.TryGetValue(o, out object c) ? (T)c : o;
+            public Delegate CloneFor(Dictionary<object, object> map) =>
+                (UnityAction)new Bound<A> { call = call.Target == null ? call : (UnityAction<A>)Delegate.CreateDelegate(typeof(UnityAction<A>), Map(call.Target, map), call.Method), argument = Map(argument, map) }.Run;
+        }
+
         internal UnityEventBase CloneFor(Dictionary<object, object> map)
         {
             var copy = (UnityEventBase)MemberwiseClone();
             copy.runtime = new List<Delegate>();
-            copy.persistent = persistent.Select(d => d.Target != null && map.TryGetValue(d.Target, out object target)
+            copy.persistent = persistent.Select(d => d.Target is IBound b ? b.CloneFor(map) : d.Target != null && map.TryGetValue(d.Target, out object target)
                 ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d).ToList();
             return copy;
         }
