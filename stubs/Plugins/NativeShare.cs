@@ -4,9 +4,8 @@ using UnityEngine;
 
 public class NativeShare
 {
-    /// <summary>Every share sent, in order, for the host to read; <see cref="last"/> is the latest.</summary>
+    /// <summary>Every share sent, in order, for the host to read.</summary>
     public static readonly List<NativeShare> shared = new List<NativeShare>();
-    public static NativeShare last => shared.Count > 0 ? shared[shared.Count - 1] : null;
 
     static NativeShare() { Host.Resetting += shared.Clear; }
 

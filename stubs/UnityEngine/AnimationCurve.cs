@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     public struct Keyframe
     {
@@ -37,35 +37,8 @@ namespace UnityEngine
             }
         }
 
-        public int length => m_Keys.Count;
-
-        // Returns the new key's index, or -1 if a key already exists at that time.
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-            if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-            m_Keys.Insert(i, key);
-            return i;
-        }
-
-        // Like Unity, the new key gets smooth tangents from its neighbours.
-        public int AddKey(float time, float value)
-        {
-            int i = AddKey(new Keyframe(time, value));
-            if (i < 0) return i;
-            float slopeIn = 0f, slopeOut = 0f;
-            bool hasPrev = i > 0, hasNext = i < m_Keys.Count - 1;
-            if (hasPrev) slopeIn = Slope(m_Keys[i - 1], m_Keys[i]);
-            if (hasNext) slopeOut = Slope(m_Keys[i], m_Keys[i + 1]);
-            float tangent = hasPrev && hasNext ? (slopeIn + slopeOut) * 0.5f : hasPrev ? slopeIn : slopeOut;
-            m_Keys[i] = new Keyframe(time, value, tangent, tangent);
-            return i;
-        }
-
-        static float Slope(Keyframe a, Keyframe b) => b.time != a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
-
         public float Evaluate(float time)
+
         {
             int n = m_Keys.Count;
             if (n == 0) return 0f;
@@ -94,12 +67,6 @@ namespace UnityEngine
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         List<float> oneShotEnds = new List<float>();
 
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public float pitch { get => pitchValue; set { Advance(); pitchValue = Mathf.Clamp(value, -3f, 3f); } }
         public AudioClip clip
@@ -35,8 +34,6 @@ namespace UnityEngine
             get => audioClip;
             set { if (value == audioClip) return; playing = false; position = 0; audioClip = value; }
         }
-        /// <summary>The playback position in seconds.</summary>
-        public float time { get { Advance(); return position; } set { Advance(); position = value; } }
         public bool isPlaying
         {
             get
@@ -57,7 +54,7 @@ namespace UnityEngine
             else if (position >= length) { playing = false; position = 0; }
         }
 
-        /// <summary>Plays the clip from the current position (after Pause or a set time; from the start when it was already playing).</summary>
+        /// <summary>Plays the clip from the current position (from the start when it was already playing).</summary>
         public void Play()
         {
             Advance();
@@ -67,7 +64,6 @@ namespace UnityEngine
             stamp = Time.time;
         }
         public void Stop() { playing = false; position = 0; oneShotEnds.Clear(); }
-        public void Pause() { Advance(); playing = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip == null) return;

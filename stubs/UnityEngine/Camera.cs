@@ -9,7 +9,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
         public float aspect => (float)Screen.width / Screen.height;
 

@@ -31,7 +31,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal float until;
@@ -41,7 +40,7 @@ namespace UnityEngine
 
     static class Engine
     {
-        internal class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
+        internal class Invocation { public MonoBehaviour target; public string method; public float due; }
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -205,7 +204,7 @@ namespace UnityEngine
             {
                 if (i.target.destroyed) { invokes.Remove(i); continue; }
                 if (Time.time < i.due) continue;
-                if (i.repeat < 0) invokes.Remove(i); else i.due += Mathf.Max(i.repeat, 0.0001f);
+                invokes.Remove(i);
                 MethodInfo m = FindMethod(i.target.GetType(), i.method, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
                 else Guard(() => m.Invoke(i.target, null));

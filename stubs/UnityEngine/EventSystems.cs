@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         /// <summary>Host part: ids of the pointers over a UI object (touches by fingerId; mouse buttons -1, -2, -3).</summary>
         public HashSet<int> pointersOverUI = new HashSet<int>();
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) => pointersOverUI.Contains(pointerId);
         protected override void OnEnable() { if (current == null) current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
@@ -28,17 +27,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; } = -1;
-        public InputButton button { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public bool eligibleForClick { get; set; }
-        public int clickCount { get; set; }
     }
 
     public interface IEventSystemHandler { }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> persistent = new List<Delegate>(), runtime = new List<Delegate>();
         public int GetPersistentEventCount() => persistent.Count;
-        public void RemoveAllListeners() => runtime.Clear();
         protected Delegate[] Calls() => persistent.Concat(runtime).ToArray();
 
         /// <summary>A listener with the argument the inspector gives it (an object of the copied hierarchy follows Instantiate onto its copy).</summary>
@@ -47,7 +46,6 @@ namespace UnityEngine.Events
         /// <summary>A listener as the scene wires it in the inspector.</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void Invoke() { foreach (UnityAction call in Calls()) call(); }
     }
 
@@ -56,8 +54,6 @@ namespace UnityEngine.Events
     {
         public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
-        public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void Invoke(T0 arg0)
         {
             foreach (Delegate call in Calls())

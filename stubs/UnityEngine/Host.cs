@@ -52,8 +52,6 @@ namespace UnityEngine
             Resources.assets[path] = go;
             return go;
         }
-        /// <summary>Any other asset for Resources.Load(path).</summary>
-        public static void Asset(string path, Object asset) => Resources.assets[path] = asset;
         /// <summary>What SceneManager runs to build the named scene.</summary>
         public static void Scene(string name, Action build) => SceneManager.scenes[name] = build;
 

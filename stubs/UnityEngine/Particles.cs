@@ -7,7 +7,6 @@ namespace UnityEngine
         {
             public Color color, colorMin, colorMax;
             public MinMaxGradient(Color color) { this.color = colorMin = colorMax = color; }
-            public MinMaxGradient(Color min, Color max) { color = max; colorMin = min; colorMax = max; }
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
 
@@ -17,8 +16,6 @@ namespace UnityEngine
             readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) => this.system = system;
             public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value; }
-            public float duration { get => system.duration; set => system.duration = value; }
-            public bool loop { get => system.loop; set => system.loop = value; }
         }
 
         MinMaxGradient startColor = Color.white;
@@ -28,8 +25,6 @@ namespace UnityEngine
         float elapsed, stamp;
 
         public MainModule main => new MainModule(this);
-        /// <summary>Particles emitted since the last Clear (none die: nothing is simulated).</summary>
-        public int particleCount { get; private set; }
         /// <summary>Seconds since Play; a system that does not loop stops playing after its duration.</summary>
         public float time
         {
@@ -50,17 +45,9 @@ namespace UnityEngine
             playing = true;
             stamp = Time.time;
         }
-        public void Pause(bool withChildren = true)
-        {
-            if (!isPlaying) return;
-            elapsed = time;
-            playing = false;
-        }
         public void Stop(bool withChildren = true) { playing = false; elapsed = 0; }
-        public void Clear(bool withChildren = true) => particleCount = 0;
-        public void Emit(int count) => particleCount += count;
 
-        /// <summary>A copy keeps the main module's settings and starts stopped and empty.</summary>
-        internal override void OnCloned(Component original) { playing = false; elapsed = 0; particleCount = 0; }
+        /// <summary>A copy keeps the main module's settings and starts stopped.</summary>
+        internal override void OnCloned(Component original) { playing = false; elapsed = 0; }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         /// <summary>The box, in the collider's local space, that ray casts test (null for shapes that are not boxes).</summary>
@@ -126,20 +125,12 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        Vector3 v, w;
-        bool sleeping;
         public float mass = 1f, drag, angularDrag = 0.05f;
         public bool isKinematic, useGravity = true;
         public Vector3 centerOfMass = Vector3.zero;
-        public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
-        public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
+        public Vector3 velocity, angularVelocity;
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-        public bool IsSleeping() => sleeping;
-        public void Sleep() => sleeping = true;
-        public void WakeUp() => sleeping = false;
 
         // The change of velocity over one physics step; torque uses the mass in place of the inertia tensor.
         Vector3 Change(Vector3 f, ForceMode mode) =>
@@ -152,7 +143,7 @@ namespace UnityEngine
     public class Joint : Component
     {
         public Rigidbody connectedBody;
-        public Vector3 anchor, connectedAnchor;
+        public Vector3 connectedAnchor;
     }
 
     public class SpringJoint : Joint
@@ -163,19 +154,13 @@ namespace UnityEngine
     public class Collision
     {
         public Vector3 relativeVelocity;
-        public Collider collider;
-        public Rigidbody rigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
-        public Transform transform => gameObject != null ? gameObject.transform : null;
     }
 
     // ---- 2D ----
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset = Vector2.zero;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         // The point in the collider's local plane.
         internal Vector2 Local(Vector2 p) => transform.InverseTransformPoint(new Vector3(p.x, p.y, transform.position.z));
         public virtual bool OverlapPoint(Vector2 point) => false;
@@ -224,7 +209,6 @@ namespace UnityEngine
 
     public class EdgeCollider2D : Collider2D
     {
-        public float edgeRadius;
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public int pointCount => points.Length;
     }
@@ -234,14 +218,12 @@ namespace UnityEngine
         public Vector2 point;
         public float distance;
         public Collider2D collider;
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int AllLayers = -1, DefaultRaycastLayers = ~(1 << 2);
+        public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0, -9.81f);
 
         // Enabled colliders of active objects on the mask's layers, the lowest z first (Unity's order for a point).
@@ -268,52 +250,32 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         Vector2 v;
-        float w;
         bool sleeping;
-        public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
+        public float mass = 1f, drag, gravityScale = 1f;
         public bool isKinematic;
         public Vector2 velocity { get => v; set { v = value; sleeping = false; } }
-        public float angularVelocity { get => w; set { w = value; sleeping = false; } }
-        public Vector2 position
-        {
-            get => transform.position;
-            set => transform.position = new Vector3(value.x, value.y, transform.position.z);
-        }
-        public float rotation
-        {
-            get => transform.eulerAngles.z;
-            set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
-        }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
         public bool IsSleeping() => sleeping;
         public void Sleep() => sleeping = true;
         public void WakeUp() => sleeping = false;
 
-        // Force acts over one physics step; torque uses the mass in place of the inertia, the angular velocity in degrees/s.
+        // Force acts over one physics step.
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (!isKinematic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
-        }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (!isKinematic) angularVelocity += torque / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f) * Mathf.Rad2Deg;
         }
     }
 
     public struct JointMotor2D
     {
-        public float motorSpeed, maxMotorTorque;
+        public float motorSpeed;
     }
 
     public class Joint2D : Behaviour
     {
-        public Rigidbody2D connectedBody;
     }
 
     public class HingeJoint2D : Joint2D
     {
-        public bool useMotor;
         public JointMotor2D motor;
     }
 
@@ -321,15 +283,11 @@ namespace UnityEngine
 
     public class AreaEffector2D : Effector2D
     {
-        public float forceMagnitude, forceAngle;
+        public float forceMagnitude;
     }
 
     public class Collision2D
     {
         public Vector2 relativeVelocity;
-        public Collider2D collider;
-        public Rigidbody2D rigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
-        public Transform transform => gameObject != null ? gameObject.transform : null;
     }
 }

@@ -36,9 +36,8 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, B = 98, Menu = 319 }
+    public enum KeyCode { Escape = 27, A = 97, B = 98, Menu = 319 }
 
     public class Gyroscope { public bool enabled { get; set; } public Vector3 rotationRateUnbiased { get; set; } }
     public class Compass { public bool enabled { get; set; } public float magneticHeading { get; set; } }
@@ -46,7 +45,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        internal static readonly bool[] buttons = new bool[3], wasButtons = new bool[3];
+        internal static readonly bool[] buttons = new bool[3];
         static readonly bool[] buttonsThisFrame = new bool[3], previous = new bool[3];
 
         public static Touch[] touches { get; set; } = new Touch[0];
@@ -83,7 +82,7 @@ namespace UnityEngine
         }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
     public static class Screen
     {
         public static int width { get; set; } = 1080;
@@ -115,14 +114,10 @@ namespace UnityEngine
         internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Debug
@@ -142,7 +137,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         public static Object Load(string path) => assets.TryGetValue(path, out Object o) ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
     }
 

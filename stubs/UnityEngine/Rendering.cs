@@ -18,7 +18,6 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -32,8 +31,6 @@ namespace UnityEngine
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         public void SetColor(string name, Color value) => values[name] = value;
         public Color GetColor(string name) => values.Get<Color>(name);
@@ -42,9 +39,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => values[name] = value;
         public Texture GetTexture(string name) => values.Get<Texture>(name);
         public void SetTextureScale(string name, Vector2 value) => values[name + "/scale"] = value;
-        public Vector2 GetTextureScale(string name) => values.Get(name + "/scale", Vector2.one);
-        public void SetTextureOffset(string name, Vector2 value) => values[name + "/offset"] = value;
-        public Vector2 GetTextureOffset(string name) => values.Get(name + "/offset", Vector2.zero);
     }
 
     public sealed class MaterialPropertyBlock
@@ -103,8 +97,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class SkinnedMeshRenderer : Renderer
@@ -123,7 +115,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         Vector3[] positions = { Vector3.zero, Vector3.forward };
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, Math.Max(0, value)); }
         public Vector3 GetPosition(int index) => positions[index];
         public void SetPosition(int index, Vector3 position)
         {
@@ -167,8 +158,8 @@ namespace UnityEngine
             new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Bilinear = 1 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
@@ -31,10 +31,9 @@ namespace UnityEngine
     {
         public readonly Dictionary<string, string> fields = new Dictionary<string, string>();
         public void AddField(string fieldName, string value) => fields[fieldName] = value;
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
-    /// <summary>A request recorded in <see cref="requests"/>; it completes on the next frame with no error and an empty answer.</summary>
+    /// <summary>A request recorded in <see cref="requests"/>; it completes on the next frame.</summary>
     public class WWW : CustomYieldInstruction
     {
         public static readonly List<WWW> requests = new List<WWW>();
@@ -46,8 +45,6 @@ namespace UnityEngine
         public WWW(string url, WWWForm form = null) { this.url = url; this.form = form; requests.Add(this); }
 
         public bool isDone => Time.frameCount > frame;
-        public string error => null;
-        public string text => "";
         public override bool keepWaiting => !isDone;
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }
 
@@ -34,7 +32,6 @@ namespace UnityEngine.UI
         Color m_Color = Color.white;
         bool verticesDirty;
         public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-        public virtual bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         /// <summary>Vertices and indices of the mesh last built.</summary>
         public int vertexCount { get; private set; }
