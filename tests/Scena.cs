@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -23,6 +24,29 @@ public abstract class Scena : IDisposable
         Host.Frames(1);
         return Singleton<Controller>.Instance;
     }
+
+    protected static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
+
+    /// <summary>A new object with the given components under <paramref name="padre"/>, then put at a world position.</summary>
+    protected static GameObject Crea(string nome, Vector3 posizione = default, Transform padre = null, params Type[] tipi)
+    {
+        GameObject go = Host.Create(nome, padre, tipi);
+        go.transform.position = posizione;
+        return go;
+    }
+
+    /// <summary>As <see cref="Crea(string, Vector3, Transform, Type[])"/>, with a <typeparamref name="T"/> added after the others; returns it.</summary>
+    protected static T Crea<T>(string nome, Vector3 posizione = default, Transform padre = null, params Type[] altri) where T : Component =>
+        Crea(nome, posizione, padre, typeof(T) == typeof(Transform) ? altri : altri.Append(typeof(T)).ToArray()).GetComponent<T>();
+
+    /// <summary>The sound manager's channel <paramref name="i"/>.</summary>
+    protected static AudioSource Canale(int i = 0) => Singleton<GestoreSuoni>.Instance.canali[i];
+
+    protected static void Vicino(Vector3 atteso, Vector3 reale, float tolleranza = 1e-3f) =>
+        Assert.True(Vector3.Distance(atteso, reale) < tolleranza, $"expected {atteso}, got {reale}");
+
+    /// <summary>A touch of finger <paramref name="dito"/> at a world point, to pass to Host.Touches.</summary>
+    protected static Touch Dito(Vector3 mondo, TouchPhase fase, int dito = 0) => Host.Touch(Schermo(mondo), fase, dito);
 
     /// <summary>The screen point of a world point, through the main camera.</summary>
     protected static Vector2 Schermo(Vector3 mondo) => Camera.main.WorldToScreenPoint(mondo);

@@ -6,23 +6,13 @@ using Xunit;
 
 public class SceneBehaviourTests : Scena
 {
-    static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
-
-    static void Vicino(Vector3 atteso, Vector3 reale, float tolleranza = 0.01f) =>
-        Assert.True(Vector3.Distance(atteso, reale) < tolleranza, atteso + " != " + reale);
-
-    static Rigidbody Corpo(float x, float y)
-    {
-        var corpo = Host.Create("Corpo", null, typeof(BoxCollider), typeof(Rigidbody)).GetComponent<Rigidbody>();
-        corpo.transform.position = V(x, y);
-        return corpo;
-    }
+    static Rigidbody Corpo(float x, float y) => Crea<Rigidbody>("Corpo", V(x, y), null, typeof(BoxCollider));
 
     [Fact]
     public void J25_FastHitsSoundWithVolumeSpeedOverFiveSlowOnesAreSilent()
     {
         Avvia();
-        AudioSource canale = Singleton<GestoreSuoni>.Instance.canali[0];
+        AudioSource canale = Canale();
         AudioClip colpo = Asset.Clip("colpo", 0.1f);
         AudioClip[] suoni = { colpo };
         var pallina = Host.Create<Pallina>("Pallina");
@@ -73,8 +63,7 @@ public class SceneBehaviourTests : Scena
         Assert.Equal(new[] { "enter Palla", "stay Palla", "exit Palla" }, eventi);
 
         int tenuto = 0, scosse = 0, fine = 0;
-        var keep = Host.Create("Keep", null, typeof(BoxCollider), typeof(SimpleOnKeep)).GetComponent<SimpleOnKeep>();
-        keep.transform.position = V(2, 2);
+        var keep = Crea<SimpleOnKeep>("Keep", V(2, 2), null, typeof(BoxCollider));
         keep.layerMask = 1;
         keep.onKeep.AddPersistentListener(() => tenuto++);
         var shake = Host.Create<ShakeTrigger>("Shake");
@@ -120,7 +109,7 @@ public class SceneBehaviourTests : Scena
         Tocca(Vector3.zero, Began);
         Assert.False(corpo.useGravity);
         for (int i = 0; i < 20; i++) Tocca(V(2, 0), Moved);
-        Vicino(V(2, 0), corpo.position);
+        Vicino(V(2, 0), corpo.position, 0.01f);
         Tocca(V(2, -3), Ended);
         Host.Touches();
         Assert.True(corpo.useGravity);
@@ -134,7 +123,7 @@ public class SceneBehaviourTests : Scena
         Vector3 lasciato = corpo.position;
         Tocca(V(-2, -2), Moved);
         Host.Frames(3);
-        Vicino(lasciato, corpo.position);
+        Vicino(lasciato, corpo.position, 0.01f);
         Host.Touches();
 
         var multi = Host.Create<MultiDragRigidbody3D>("Multi");
@@ -142,15 +131,14 @@ public class SceneBehaviourTests : Scena
         Rigidbody a = Corpo(-2, -4), b = Corpo(2, -4), c = Corpo(0, -6);
         Host.Frames(1);
         SpringJoint[] molle = multi.GetComponentsInChildren<SpringJoint>();
-        Host.Touches(Host.Touch(Schermo(a.position), Began), Host.Touch(Schermo(b.position), Began, 1),
-            Host.Touch(Schermo(c.position), Began, 2));
+        Host.Touches(Dito(a.position, Began), Dito(b.position, Began, 1), Dito(c.position, Began, 2));
         Host.Frames(1);
         Assert.Equal(new[] { a, b }, molle.Select(m => m.connectedBody));
         Assert.Equal((1f, 1f, 0f), (a.drag, b.drag, c.drag));
-        Host.Touches(Host.Touch(Schermo(V(-1, -3)), Moved), Host.Touch(Schermo(b.position), Stationary, 1));
+        Host.Touches(Dito(V(-1, -3), Moved), Dito(b.position, Stationary, 1));
         Host.Frames(1);
-        Vicino(V(-1, -3), (Vector2)molle[0].transform.position);
-        Host.Touches(Host.Touch(Schermo(b.position), Stationary, 1));
+        Vicino(V(-1, -3), (Vector2)molle[0].transform.position, 0.01f);
+        Host.Touches(Dito(b.position, Stationary, 1));
         Host.Frames(1);
         Assert.Null(molle[0].connectedBody);
         Assert.Equal((0f, 1f), (a.drag, b.drag));
@@ -161,10 +149,10 @@ public class SceneBehaviourTests : Scena
         trascina.z = 2; trascina.vibrazione = 5.7f; trascina.audioclip = Asset.Clip("presa", 1);
         Vibration.requests.Clear();
         Tocca(V(1, 2), Began);
-        Vicino(V(1, 2, 2), trascina.oggetto.position);
-        Assert.Same(trascina.audioclip, Singleton<GestoreSuoni>.Instance.canali[1].clip);
+        Vicino(V(1, 2, 2), trascina.oggetto.position, 0.01f);
+        Assert.Same(trascina.audioclip, Canale(1).clip);
         Tocca(V(-1, -2), Moved);
-        Vicino(V(-1, -2, 2), trascina.oggetto.position);
+        Vicino(V(-1, -2, 2), trascina.oggetto.position, 0.01f);
         Assert.Equal(new long[] { 5 }, Vibration.requests);
     }
 
@@ -190,7 +178,7 @@ public class SceneBehaviourTests : Scena
             Assert.True(campioni[i].enabled);
             Assert.Same(sr.sprite, campioni[i].sprite);
             Assert.Equal(i / 5f + 0.01f, campioni[i].color.a, 4);
-            Vicino(V(5 * campioni[i].color.a, 0), campioni[i].transform.position);
+            Vicino(V(5 * campioni[i].color.a, 0), campioni[i].transform.position, 0.01f);
         }
         Host.Frames(1);
         Assert.All(campioni, s => Assert.False(s.enabled));

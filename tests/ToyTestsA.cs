@@ -5,15 +5,6 @@ using Xunit;
 
 public class ToyTestsA : Scena
 {
-    static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
-
-    static GameObject In(string nome, float x, float y, params System.Type[] tipi)
-    {
-        GameObject go = Host.Create(nome, null, tipi);
-        go.transform.position = V(x, y);
-        return go;
-    }
-
     [Fact]
     public void J30_TiltPushesAndWakesEveryBallAShakeKicksThemAndVibrates()
     {
@@ -23,7 +14,7 @@ public class ToyTestsA : Scena
         var biliardo = Host.Create<PalleBiliardo>("Biliardo");
         biliardo.numPalle = 3; biliardo.pallaPrefab = modello; biliardo.potenzaShake = 10; biliardo.potenzaInclinazione = 1;
         var acc = Host.Create<Accelerometro>("Accelerometro");
-        acc.palle = new[] { In("A", 1, 0, typeof(Rigidbody2D)), In("B", 2, 0, typeof(Rigidbody2D)) }; acc.potenzaShake = 10; acc.potenzaInclinazione = 1;
+        acc.palle = new[] { Crea("A", V(1, 0), null, typeof(Rigidbody2D)), Crea("B", V(2, 0), null, typeof(Rigidbody2D)) }; acc.potenzaShake = 10; acc.potenzaInclinazione = 1;
         Host.Frames(1);
         Assert.Equal(3, biliardo.palle.Length);
         Rigidbody2D[] corpi = biliardo.palle.Concat(acc.palle).Select(p => p.GetComponent<Rigidbody2D>()).ToArray();
@@ -87,7 +78,7 @@ public class ToyTestsA : Scena
     {
         Avvia();
         var acquario = Host.Create<Acquario>("Acquario");
-        GameObject cibo = In("Cibo", 0, -4, typeof(ParticleSystem), typeof(BoxCollider));
+        GameObject cibo = Crea("Cibo", V(0, -4), null, typeof(ParticleSystem), typeof(BoxCollider));
         cibo.layer = 9;
         acquario.ciboTrans = cibo.transform;
         acquario.ciboScatola = Host.Create("Scatola", cibo.transform).transform;
@@ -97,20 +88,19 @@ public class ToyTestsA : Scena
         vetro.size = V(10, 6, 0.1f);
         acquario.layerMaskVetro = 1 << 8; acquario.layerMaskCibo = 1 << 9;
         acquario.acquarioOndoso = Host.Create<SkinnedMeshRenderer>("Onde");
-        acquario.limiteDx = In("Dx", 4, 0).transform;
-        acquario.limiteSx = In("Sx", -4, 0).transform;
-        GameObject a = In("A", 1.5f, 1, typeof(SkinnedMeshRenderer)), b = In("B", 2.5f, -3, typeof(SkinnedMeshRenderer));
+        acquario.limiteDx = Crea<Transform>("Dx", V(4, 0));
+        acquario.limiteSx = Crea<Transform>("Sx", V(-4, 0));
+        GameObject a = Crea("A", V(1.5f, 1), null, typeof(SkinnedMeshRenderer)), b = Crea("B", V(2.5f, -3), null, typeof(SkinnedMeshRenderer));
         acquario.pesci = new[] { a, b };
         acquario.pesciSkin = acquario.pesci.Select(p => p.GetComponent<SkinnedMeshRenderer>()).ToArray();
         acquario.velocitaPesci = new[] { 4f, 4f };
         acquario.materiali = new[] { new Material((Shader)null) };
         acquario.suonoTap = Asset.Clip("tap", 0.3f);
         acquario.suonoCibo = Asset.Clip("cibo", 0.5f);
-        AudioSource[] canali = Singleton<GestoreSuoni>.Instance.canali;
         Host.Frames(1);
 
         Tap(V(1, 1));
-        Assert.Same(acquario.suonoTap, canali[0].clip);
+        Assert.Same(acquario.suonoTap, Canale().clip);
         Assert.Equal(7, Vibration.requests.Last());
         Assert.Equal(new[] { true, false }, acquario.isFleeing);
         Host.Seconds(1.3f);
@@ -136,7 +126,7 @@ public class ToyTestsA : Scena
         Assert.Equal(fermo, b.transform.position.x);
         Assert.True(b.transform.localScale.x < 0);
         Assert.Equal(x, cibo.transform.position.x, 3);
-        Assert.Same(acquario.suonoCibo, canali[1].clip);
+        Assert.Same(acquario.suonoCibo, Canale(1).clip);
         Tocca(V(x, -4), Ended);
         Host.Touches();
         Assert.False(cibo.GetComponent<ParticleSystem>().isPlaying);
@@ -156,11 +146,10 @@ public class ToyTestsA : Scena
         gioco.suonoPompa = Asset.Clip("pompa", 0.2f);
         gioco.suonoEsplosione = Asset.Clip("boom", 1);
         gioco.scrittaPunti = Host.Create<TextMesh>("Punti");
-        var pompa = In("Pompa", 0, -3, typeof(BoxCollider), typeof(Touchable)).GetComponent<Touchable>();
+        var pompa = Crea<Touchable>("Pompa", V(0, -3), null, typeof(BoxCollider));
         pompa.layerMask = 1;
         pompa.onPress.AddPersistentListener(gioco.ToccaPompa);
         pompa.onRelease.AddPersistentListener(gioco.LasciaPompa);
-        AudioSource[] canali = Singleton<GestoreSuoni>.Instance.canali;
         Host.Frames(1);
         Color primo = gioco.meshPalloncino.sharedMaterial.color;
         Assert.Contains(primo, gioco.colori);
@@ -168,12 +157,12 @@ public class ToyTestsA : Scena
         void Tieni(float secondi)
         {
             Tocca(pompa.transform.position, Began);
-            Host.Touches(Host.Touch(Schermo(pompa.transform.position), Stationary));
+            Host.Touches(Dito(pompa.transform.position, Stationary));
             Host.Seconds(secondi);
         }
         float Gonfio() => gioco.meshPalloncino.GetBlendShapeWeight(gioco.numPalloncino);
         Tieni(2);
-        Assert.Same(gioco.suonoPompa, canali[0].clip);
+        Assert.Same(gioco.suonoPompa, Canale().clip);
         Assert.Equal(new long[] { 4 }, Vibration.requests);
         Assert.True(gioco.meshPompa.GetBlendShapeWeight(0) > 15);
         float gonfio = Gonfio();
@@ -185,7 +174,7 @@ public class ToyTestsA : Scena
 
         Tieni(4.5f);
         Assert.Equal("1", gioco.scrittaPunti.text);
-        Assert.Same(gioco.suonoEsplosione, canali[1].clip);
+        Assert.Same(gioco.suonoEsplosione, Canale(1).clip);
         Assert.True(gioco.particelle.isPlaying);
         Assert.Equal(primo, gioco.particelle.main.startColor.color);
         Assert.Equal(new long[] { 4, 4, 15 }, Vibration.requests);

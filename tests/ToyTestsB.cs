@@ -4,17 +4,6 @@ using Xunit;
 
 public class ToyTestsB : Scena
 {
-    static T Crea<T>(string nome, Vector3 posizione, params System.Type[] altri) where T : Component
-    {
-        GameObject go = Host.Create(nome, null, altri.Append(typeof(T)).ToArray());
-        go.transform.position = posizione;
-        return go.GetComponent<T>();
-    }
-
-    static Touch Dito(Vector3 mondo, TouchPhase fase, int dito = 0) => Host.Touch(Schermo(mondo), fase, dito);
-
-    static AudioSource Canale(int i = 0) => Singleton<GestoreSuoni>.Instance.canali[i];
-
     [Fact]
     public void J34_GlassAndStressBallPickOneRandomColour()
     {
@@ -23,10 +12,10 @@ public class ToyTestsB : Scena
         for (int seme = 0; seme < 8; seme++)
         {
             Random.InitState(seme);
-            Bicchiere bicchiere = Crea<Bicchiere>("Bicchiere", Vector3.zero);
+            Bicchiere bicchiere = Crea<Bicchiere>("Bicchiere");
             bicchiere.colori = colori;
-            bicchiere.sprites = new[] { Crea<SpriteRenderer>("Vetro", Vector3.zero), Crea<SpriteRenderer>("Bordo", Vector3.zero) };
-            StressBall palla = Crea<StressBall>("Palla", Vector3.zero);
+            bicchiere.sprites = new[] { Crea<SpriteRenderer>("Vetro"), Crea<SpriteRenderer>("Bordo") };
+            StressBall palla = Crea<StressBall>("Palla");
             palla.colori = colori;
             palla.materiale = new Material((Shader)null);
             Host.Frames(1);
@@ -42,14 +31,14 @@ public class ToyTestsB : Scena
     public void J35_WheelTurns45PerTouchAndComesBack()
     {
         Avvia();
-        Bilancia bilancia = Crea<Bilancia>("Bilancia", Vector3.zero);
-        BoxCollider2D ruota = Crea<BoxCollider2D>("Ruota", Vector3.zero);
+        Bilancia bilancia = Crea<Bilancia>("Bilancia");
+        BoxCollider2D ruota = Crea<BoxCollider2D>("Ruota");
         ruota.size = new Vector2(4, 1);
         bilancia.myCollider2D = ruota;
         bilancia.ruota = ruota.transform;
         bilancia.velocita = 5;
         bilancia.suono = Asset.Clip("cigolio", 0.5f);
-        Vector3 fuori = new Vector3(0, 3, 0);
+        Vector3 fuori = V(0, 3);
 
         void Dita(int sulla, int fuoriRuota, float gradi)
         {
@@ -72,7 +61,7 @@ public class ToyTestsB : Scena
     public void J36_TouchedBubblePopsFadesAndComesBackElsewhere()
     {
         Avvia();
-        Bolla bolla = Crea<Bolla>("Bolla", new Vector3(1, 1, 0), typeof(SpriteRenderer), typeof(CircleCollider2D));
+        Bolla bolla = Crea<Bolla>("Bolla", V(1, 1), null, typeof(SpriteRenderer), typeof(CircleCollider2D));
         bolla.velocitaAnimazione = 2;
         bolla.tempoAnimazione = 0.5f;
         bolla.suoni = new[] { Asset.Clip("plop", 0.3f) };
@@ -137,7 +126,7 @@ public class ToyTestsB : Scena
     public void J38_BarPlaysItsNoteOncePerTouch()
     {
         Avvia();
-        BottoneXilofono barra = Crea<BottoneXilofono>("Barra", Vector3.zero, typeof(BoxCollider2D));
+        BottoneXilofono barra = Crea<BottoneXilofono>("Barra", default, null, typeof(BoxCollider2D));
         barra.myCollider = barra.GetComponent<BoxCollider2D>();
         ((BoxCollider2D)barra.myCollider).size = new Vector2(1, 3);
         barra.pitch = 1.5f;
@@ -145,15 +134,15 @@ public class ToyTestsB : Scena
         barra.particella = Host.Create("Particelle", null, typeof(ParticleSystem));
         barra.particella.SetActive(false);
 
-        Tocca(new Vector3(0, 1, 0), TouchPhase.Began);
+        Tocca(V(0, 1), TouchPhase.Began);
         Assert.True(barra.particella.activeSelf);
         Assert.True(barra.particella.GetComponent<ParticleSystem>().isPlaying);
-        Assert.True(Vector3.Distance(new Vector3(0, 1, -2), barra.particella.transform.position) < 1e-4f);
+        Vicino(V(0, 1, -2), barra.particella.transform.position, 1e-4f);
         Assert.Same(barra.suono, Canale().clip);
         Assert.Equal(1.5f, Canale().pitch);
         Assert.True(Canale().isPlaying);
-        Tocca(new Vector3(0, 0.5f, 0), TouchPhase.Moved);
-        Tocca(new Vector3(0, 0.5f, 0), TouchPhase.Ended);
+        Tocca(V(0, 0.5f), TouchPhase.Moved);
+        Tocca(V(0, 0.5f), TouchPhase.Ended);
         Assert.Equal(new long[] { 9 }, Vibration.requests);
         Tap(Vector3.zero);
         Assert.Equal(new long[] { 9, 9 }, Vibration.requests);
@@ -164,10 +153,10 @@ public class ToyTestsB : Scena
     {
         Avvia();
         Camera cam = Camera.main;
-        CameraMonete monete = Crea<CameraMonete>("Monete", Vector3.zero, typeof(LineRenderer));
-        Vector3[] posizioni = { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(0, 8, 0) };
+        CameraMonete monete = Crea<CameraMonete>("Monete", default, null, typeof(LineRenderer));
+        Vector3[] posizioni = { V(-3, 0), V(3, 0), V(0, 8) };
         monete.monete = posizioni.Select((p, i) => Crea<TriggerMonete>("Moneta" + i, p).transform).ToArray();
-        BoxCollider2D traguardo = Crea<BoxCollider2D>("Traguardo", Vector3.zero);
+        BoxCollider2D traguardo = Crea<BoxCollider2D>("Traguardo");
         traguardo.tag = "ColliderMonete";
         monete.cam = cam.transform;
         monete.myCam = cam;
@@ -185,12 +174,12 @@ public class ToyTestsB : Scena
         Assert.Equal(posizioni[2] + Vector3.forward, monete.linea.GetPosition(1));
         Assert.Equal(Vector3.Distance(posizioni[1], posizioni[2]), traguardo.transform.localScale.z, 4);
         Assert.Equal(Mathf.Sqrt(73), cam.orthographicSize, 4);
-        Assert.Equal(new Vector3(0, 4, -10), cam.transform.position);
+        Assert.Equal(V(0, 4, -10), cam.transform.position);
 
         monete.monete[0].gameObject.SendMessage("OnTriggerEnter2D", traguardo);
         monete.monete[2].gameObject.SendMessage("OnTriggerEnter2D", traguardo);
-        monete.monete[1].gameObject.SendMessage("OnTriggerEnter2D", Crea<BoxCollider2D>("Altro", Vector3.zero));
-        monete.monete[2].position = new Vector3(0, 20, 0);
+        monete.monete[1].gameObject.SendMessage("OnTriggerEnter2D", Crea<BoxCollider2D>("Altro"));
+        monete.monete[2].position = V(0, 20);
         Host.Frames(1);
         Assert.Same(monete.monete[0], monete.moneteGoal[0]);
         Assert.Same(monete.monete[2], monete.moneteGoal[1]);
@@ -203,15 +192,15 @@ public class ToyTestsB : Scena
     public void J40_TiltSetsGravityAndCanesSoundOnHits()
     {
         Avvia();
-        Crea<GestoreBamboo>("Bamboo", Vector3.zero);
-        Input.acceleration = new Vector3(0.5f, -0.5f, 0);
+        Crea<GestoreBamboo>("Bamboo");
+        Input.acceleration = V(0.5f, -0.5f);
         Host.Frames(1);
         Assert.Equal(new Vector2(4.905f, -6.405f), Physics2D.gravity);
-        Input.acceleration = new Vector3(0.05f, -0.05f, 0);
+        Input.acceleration = V(0.05f, -0.05f);
         Host.Frames(1);
         Assert.Equal(new Vector2(4.905f, -6.405f), Physics2D.gravity);
 
-        CannaBamboo canna = Crea<CannaBamboo>("Canna", Vector3.zero, typeof(Rigidbody2D), typeof(BoxCollider2D));
+        CannaBamboo canna = Crea<CannaBamboo>("Canna", default, null, typeof(Rigidbody2D), typeof(BoxCollider2D));
         canna.sogliaRumore = 1;
         canna.suono = Asset.Clip("toc", 0.3f);
         canna.SendMessage("OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(0.5f, 0) });
@@ -230,19 +219,19 @@ public class ToyTestsB : Scena
         pezzi.pezziCarota = Enumerable.Range(0, 4).Select(i => Host.Create("Pezzo" + i, prefab.transform, typeof(Rigidbody), typeof(MeshCollider)).GetComponent<Rigidbody>()).ToArray();
         foreach (Rigidbody r in pezzi.pezziCarota) r.isKinematic = true;
 
-        Carota carota = Crea<Carota>("Tagliere", new Vector3(0, 0, -1), typeof(BoxCollider), typeof(Animation), typeof(Touchable));
-        carota.GetComponent<BoxCollider>().size = new Vector3(6, 6, 0.1f);
+        Carota carota = Crea<Carota>("Tagliere", V(0, 0, -1), null, typeof(BoxCollider), typeof(Animation), typeof(Touchable));
+        carota.GetComponent<BoxCollider>().size = V(6, 6, 0.1f);
         carota.animazione = carota.GetComponent<Animation>();
         carota.animazione.clip = new AnimationClip { name = "Coltello", length = 0.1f };
         carota.suonoTaglio = Asset.Clip("taglio", 0.2f);
         carota.telecamera = Camera.main.transform;
         carota.prefabCarota = prefab;
-        carota.posizioneCarotaSeduta = Crea<Transform>("Seduta", Vector3.zero);
-        carota.posizioneCarotaEntra = Crea<Transform>("Entra", new Vector3(-8, 0, 0));
-        carota.posizioneCarotaEsce = Crea<Transform>("Esce", new Vector3(8, 0, 0));
+        carota.posizioneCarotaSeduta = Crea<Transform>("Seduta");
+        carota.posizioneCarotaEntra = Crea<Transform>("Entra", V(-8, 0));
+        carota.posizioneCarotaEsce = Crea<Transform>("Esce", V(8, 0));
         carota.carota = Object.Instantiate(prefab);
         carota.scriptCarota = carota.carota.GetComponent<CarotaPezzi>();
-        carota.scrittaPunti = Crea<TextMesh>("Punti", Vector3.zero);
+        carota.scrittaPunti = Crea<TextMesh>("Punti");
         carota.canSlice = true;
         Touchable touchable = carota.GetComponent<Touchable>();
         touchable.layerMask = Physics.AllLayers;
@@ -283,9 +272,9 @@ public class ToyTestsB : Scena
     public void J42_SpinnerDragInertiaSoundAndCentreVibration()
     {
         Avvia();
-        Spinner spinner = Crea<Spinner>("Spinner", Vector3.zero, typeof(BoxCollider), typeof(AudioSource));
+        Spinner spinner = Crea<Spinner>("Spinner", default, null, typeof(BoxCollider), typeof(AudioSource));
         spinner.gameObject.layer = 8;
-        spinner.GetComponent<BoxCollider>().size = new Vector3(5, 5, 0.2f);
+        spinner.GetComponent<BoxCollider>().size = V(5, 5, 0.2f);
         spinner.layerMask = 1 << 8;
         spinner.spinner = spinner.transform;
         spinner.myAudio = spinner.GetComponent<AudioSource>();
@@ -295,7 +284,7 @@ public class ToyTestsB : Scena
         spinner.coefficenteFrenata = 10;
         GameObject centro = Host.Create("Centro", spinner.transform, typeof(SphereCollider), typeof(CentroSpinner));
         centro.layer = 9;
-        centro.transform.localPosition = new Vector3(0, 0, -0.5f);
+        centro.transform.localPosition = V(0, 0, -0.5f);
         CentroSpinner vibro = centro.GetComponent<CentroSpinner>();
         vibro.spinner = spinner;
         vibro.layerMask = 1 << 9;

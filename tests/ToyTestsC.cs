@@ -5,29 +5,20 @@ using Xunit;
 
 public class ToyTestsC : Scena
 {
-    static AudioSource[] Ch => Singleton<GestoreSuoni>.Instance.canali;
-    static AudioClip C(string n) => Asset.Clip(n, 0.5f);
-    static void Suona(AudioClip c, int ch = 0) { Assert.Same(c, Ch[ch].clip); Assert.True(Ch[ch].isPlaying); }
-    static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
-    static GameObject O(Vector3 p, Transform parent = null, params System.Type[] c)
+    static AudioClip Clip(string n) => Asset.Clip(n, 0.5f);
+    static void Suona(AudioClip c, int i = 0) { Assert.Same(c, Canale(i).clip); Assert.True(Canale(i).isPlaying); }
+    static Transform Punto(float x, float y, float z = 0) => Crea<Transform>("o", V(x, y, z));
+    /// <summary>A touchable box of side <paramref name="s"/> at a world point.</summary>
+    static Touchable Tasto(Vector3 p, float s = 1)
     {
-        GameObject g = Host.Create("o", parent, c);
-        g.transform.position = p;
-        return g;
-    }
-    static T O<T>(Vector3 p = default, Transform parent = null, params System.Type[] c) where T : Component =>
-        O(p, parent, c.Append(typeof(T)).ToArray()).GetComponent<T>();
-    static Transform P(float x, float y, float z = 0) => O(V(x, y, z)).transform;
-    static Touchable Tt(Vector3 p, float s = 1)
-    {
-        var t = O<Touchable>(p, null, typeof(BoxCollider));
+        var t = Crea<Touchable>("o", p, null, typeof(BoxCollider));
         t.GetComponent<BoxCollider>().size = V(s, s, 0.1f);
         t.layerMask = 1;
         return t;
     }
     static Transform Parte(Vector3 p, UnityAction entra, UnityAction<Tocco> tieni, UnityAction lascia, UnityAction<Tocco> gira, float s = 1)
     {
-        Touchable t = Tt(p, s);
+        Touchable t = Tasto(p, s);
         t.gameObject.AddComponent<AudioSource>();
         t.onEnter.AddPersistentListener(entra);
         t.onKeep.AddPersistentListener(tieni);
@@ -40,32 +31,32 @@ public class ToyTestsC : Scena
     public void J43_MowerFollowsTheFingerCutsAndTheLawnGrowsBack()
     {
         Avvia();
-        var t = O<TagliaErba>();
+        var t = Crea<TagliaErba>("o");
         (t.telecamera = Camera.main.transform).rotation = Quaternion.Euler(90, 0, 0);
-        t.posizioneCameraIniziale = t.posizioneCameraFinale = P(0, 10);
-        var cesoie = O<Cesoie>();
+        t.posizioneCameraIniziale = t.posizioneCameraFinale = Punto(0, 10);
+        var cesoie = Crea<Cesoie>("o");
         cesoie.gameObject.layer = 2;
         cesoie.scriptTagliaErba = t;
         t.cesoie = cesoie.transform;
-        t.mesh = P(0, 0);
+        t.mesh = Punto(0, 0);
         t.prefab = Host.Prefab("Filo");
         t.prefab.AddComponent<BoxCollider>();
         t.prefab.layer = 2;
-        t.containerFili = P(0, 0);
-        t.angoloAltoSx = P(-1, 0, 1);
-        t.angoloBassoDx = P(1, 0, -1);
+        t.containerFili = Punto(0, 0);
+        t.angoloAltoSx = Punto(-1, 0, 1);
+        t.angoloBassoDx = Punto(1, 0, -1);
         t.gapTraRighe = t.distanzaTraFili = 1;
-        t.particelleErba = O<ParticleSystem>();
-        t.altoparlante = O<AudioSource>();
-        t.scrittaPunti = O<TextMesh>();
-        var suolo = Tt(Vector3.zero);
+        t.particelleErba = Crea<ParticleSystem>("o");
+        t.altoparlante = Crea<AudioSource>("o");
+        t.scrittaPunti = Crea<TextMesh>("o");
+        var suolo = Tasto(Vector3.zero);
         suolo.GetComponent<BoxCollider>().size = V(10, 0.01f, 10);
         suolo.onKeep.AddPersistentListener(t.Muovi);
         Host.Seconds(0.6f);
 
         Trascina(Vector3.zero, V(2, 0, -3));
         Vector3 c = cesoie.transform.position;
-        Assert.True(Vector3.Distance(V(2, c.y, -3), c) < 0.01f);
+        Vicino(V(2, c.y, -3), c, 0.01f);
         Assert.InRange(Vector3.Distance(t.mesh.position, c), 0.8f, 3f);
 
         foreach (GameObject filo in t.fili.Take(3)) cesoie.SendMessage("OnTriggerEnter", filo.GetComponent<Collider>());
@@ -85,9 +76,9 @@ public class ToyTestsC : Scena
     public void J44_AFastHitRollsTheDieASlowOneIsSilent()
     {
         Avvia();
-        Dado dado = O<Dado>();
-        dado.suoni = new[] { C("r") };
-        var faccia = O<ColliderDado>(Vector3.zero, dado.transform, typeof(BoxCollider));
+        Dado dado = Crea<Dado>("o");
+        dado.suoni = new[] { Clip("r") };
+        var faccia = Crea<ColliderDado>("o", default, dado.transform, typeof(BoxCollider));
         faccia.dado = dado;
         faccia.sogliaSuono = 5;
         Host.Frames(1);
@@ -95,8 +86,8 @@ public class ToyTestsC : Scena
         {
             dado.transform.position += Vector3.right * passo;
             Host.Frames(1);
-            faccia.SendMessage("OnTriggerEnter", O<BoxCollider>());
-            if (passo < 0.5f) Assert.Null(Ch[0].clip);
+            faccia.SendMessage("OnTriggerEnter", Crea<BoxCollider>("o"));
+            if (passo < 0.5f) Assert.Null(Canale().clip);
         }
         Suona(dado.suoni[0]);
         Assert.Equal(new long[] { 3 }, Vibration.requests);
@@ -107,7 +98,7 @@ public class ToyTestsC : Scena
     {
         Avvia();
         Random.InitState(3);
-        var e = O<EnvelopeController>();
+        var e = Crea<EnvelopeController>("o");
         GameObject Busta(bool cuore)
         {
             GameObject p = Host.Prefab("Busta");
@@ -123,16 +114,16 @@ public class ToyTestsC : Scena
         }
         e.listaBustePrefab = new[] { Busta(false) };
         e.listaBusteCuorePrefab = new[] { Busta(true), Busta(true) };
-        e.limiteSx = e.limiteGiu = P(-2, -3);
-        e.limiteDx = e.limiteSu = P(2, 3);
+        e.limiteSx = e.limiteGiu = Punto(-2, -3);
+        e.limiteDx = e.limiteSu = Punto(2, 3);
         e.busteDaCreare = 4;
-        e.postoLetteraDaCercare = P(0, 4.5f);
-        e.container = P(0, 0);
-        e.shakeScript = O<Shake>();
-        e.bloccoIsResetting = O(Vector3.zero);
-        e.suonoTrovato = C("t");
-        e.suonoShake = C("f");
-        var scossa = O<ShakeTrigger>();
+        e.postoLetteraDaCercare = Punto(0, 4.5f);
+        e.container = Punto(0, 0);
+        e.shakeScript = Crea<Shake>("o");
+        e.bloccoIsResetting = Crea("o");
+        e.suonoTrovato = Clip("t");
+        e.suonoShake = Clip("f");
+        var scossa = Crea<ShakeTrigger>("o");
         scossa.callbackShake.AddPersistentListener(e.shakeScript.Scuoti);
         scossa.callbackShake.AddPersistentListener(e.RumoreShake);
         Input.acceleration = V(0, -1);
@@ -161,15 +152,15 @@ public class ToyTestsC : Scena
     public void J46_FidgetCubePartsAnswerTheFinger()
     {
         Avvia();
-        var f = O<FidgetCube>();
+        var f = Crea<FidgetCube>("o");
         f.coloriCasuali = new[] { Color.green };
         f.materialePlastica = new Material((Shader)null);
-        f.suonoBottone = C("a");
-        f.suonoSfera = f.suonoIngranaggio = C("b");
-        f.suonoInterrutore = C("c");
+        f.suonoBottone = Clip("a");
+        f.suonoSfera = f.suonoIngranaggio = Clip("b");
+        f.suonoInterrutore = Clip("c");
         f.velocitaRotazioneSferaX = f.velocitaRotazioneSferaY = f.velocitaIngranaggio = 6000;
         f.velocitaInterruttore = 0.2f;
-        Touchable b = Tt(V(-2, 4)), s = Tt(V(0, 4)), giu = Tt(V(2, 2)), su = Tt(V(2, 2));
+        Touchable b = Tasto(V(-2, 4)), s = Tasto(V(0, 4)), giu = Tasto(V(2, 2)), su = Tasto(V(2, 2));
         f.bottoni = new[] { b.transform };
         b.onPress.AddPersistentListener(() => f.PremiBottone(0));
         f.sfera = f.sferaY = s.transform;
@@ -178,20 +169,20 @@ public class ToyTestsC : Scena
         for (int i = 0; i < 2; i++)
         {
             int n = i;
-            Touchable r = Tt(V(2 * i - 2, 2));
+            Touchable r = Tasto(V(2 * i - 2, 2));
             r.onPress.AddPersistentListener(() => f.PrendiIngranaggio(n));
             r.onDrag.AddPersistentListener(f.GiraIngranaggio);
             f.ingranaggi[i] = r.transform;
         }
-        (f.interruttore = P(2, 3)).localEulerAngles = V(0, 0, 80);
+        (f.interruttore = Punto(2, 3)).localEulerAngles = V(0, 0, 80);
         (f.boxColliderInterruttoreSu = su.GetComponent<BoxCollider>()).enabled = false;
         f.boxColliderInterruttoreGiu = giu.GetComponent<BoxCollider>();
         giu.onTap.AddPersistentListener(f.AzionaInterruttore);
         su.onTap.AddPersistentListener(f.AzionaInterruttore);
         f.centroJoystick = Parte(V(-2, 0), f.EntraJoystick, f.KeepJoystick, f.LasciaJoystick, f.GiraJoystick);
-        f.joystick = P(-2, 0, 1);
+        f.joystick = Punto(-2, 0, 1);
         f.centroGirello = Parte(Vector3.zero, f.EntraGirello, f.KeepGirello, f.LasciaGirello, f.GiraGirello, 2);
-        f.girello = O(Vector3.zero, f.centroGirello).transform;
+        f.girello = Crea("o", default, f.centroGirello).transform;
         Transform respiro = Parte(V(2, 0), f.EntraBreathe, f.KeepBreathe, f.LasciaBreathe, f.Breathe);
         f.audioSourceJoystick = f.centroJoystick.GetComponent<AudioSource>();
         f.audioSourceGirello = f.centroGirello.GetComponent<AudioSource>();
@@ -266,31 +257,31 @@ public class ToyTestsC : Scena
     {
         Avvia();
         Camera.main.orthographic = false;
-        var f = O<Freccette>();
+        var f = Crea<Freccette>("o");
         f.teleCamera = Camera.main;
         f.layerMask = 1;
         f.velocita = 0.5f;
         f.curvaY = AnimationCurve.Linear(0, 0, 1, 1);
-        f.scia = O<TrailRenderer>(V(0, -2, -6), null, typeof(BoxCollider));
+        f.scia = Crea<TrailRenderer>("o", V(0, -2, -6), null, typeof(BoxCollider));
         f.freccetta = f.scia.gameObject;
-        f.target = P(0, 0);
-        f.ombra = O(Vector3.zero);
-        f.sinistra = f.sotto = P(-1.5f, 0);
-        f.destra = f.sopra = P(1.5f, 5);
-        f.applausi = C("a");
-        f.lancio = C("l");
-        f.conficcato = C("c");
+        f.target = Punto(0, 0);
+        f.ombra = Crea("o");
+        f.sinistra = f.sotto = Punto(-1.5f, 0);
+        f.destra = f.sopra = Punto(1.5f, 5);
+        f.applausi = Clip("a");
+        f.lancio = Clip("l");
+        f.conficcato = Clip("c");
         Host.Frames(1);
         Vector3 d = f.freccetta.transform.position;
         Lancia(d, -3.1f);
         Lancia(d, 3.1f, 0.6f);
         Lancia(d + Vector3.right, 3.1f);
-        Assert.Null(Ch[0].clip);
+        Assert.Null(Canale().clip);
 
         Lancia(d, 3.1f);
         Suona(f.lancio);
         Host.Seconds(0.7f);
-        Assert.True(Vector3.Distance(V(0, 2.1f), f.target.position) < 0.02f);
+        Vicino(V(0, 2.1f), f.target.position, 0.02f);
         Assert.Equal(f.target.position, f.freccetta.transform.position);
         Suona(f.conficcato);
         Suona(f.applausi, 1);
@@ -300,21 +291,21 @@ public class ToyTestsC : Scena
     public void J48_TheBallInTheCupScoresOnceCupMovesAndAShakePushes()
     {
         Avvia();
-        var g = O<GestoreCestinismo>(Vector3.zero, null, typeof(BoxCollider));
+        var g = Crea<GestoreCestinismo>("o", default, null, typeof(BoxCollider));
         g.bicchiere = g.transform;
-        g.scritta = O<TextMesh>();
-        g.suonoVittoria = C("v");
-        g.posizioni = new[] { P(0, 0), P(2, 1) };
-        g.posPallinaIniziale = P(0, -4);
+        g.scritta = Crea<TextMesh>("o");
+        g.suonoVittoria = Clip("v");
+        g.posizioni = new[] { Punto(0, 0), Punto(2, 1) };
+        g.posPallinaIniziale = Punto(0, -4);
         g.potenzaShake = 5;
-        var palla = O<Rigidbody>(V(0, 0.2f), null, typeof(SphereCollider));
+        var palla = Crea<Rigidbody>("o", V(0, 0.2f), null, typeof(SphereCollider));
         Collider entra = palla.GetComponent<Collider>();
         palla.tag = "Player";
         g.pallina = palla.transform;
         Input.acceleration = V(0, -1);
         Host.Frames(1);
 
-        g.SendMessage("OnTriggerEnter", O<SphereCollider>());
+        g.SendMessage("OnTriggerEnter", Crea<SphereCollider>("o"));
         g.SendMessage("OnTriggerEnter", entra);
         g.SendMessage("OnTriggerEnter", entra);
         Assert.Equal("1", g.scritta.text);
@@ -334,14 +325,14 @@ public class ToyTestsC : Scena
     public void J49_TheCrankTurnsTheGearsByTheirDampingAndClicks()
     {
         Avvia();
-        var g = O<GestoreIngranaggi>();
-        g.pernoManovella = P(0, 0);
-        g.manovellaRigid = O<Rigidbody2D>(Vector3.up);
+        var g = Crea<GestoreIngranaggi>("o");
+        g.pernoManovella = Punto(0, 0);
+        g.manovellaRigid = Crea<Rigidbody2D>("o", Vector3.up);
         g.manovella = g.manovellaRigid.transform;
-        g.ingranaggi = new[] { O<Ingranaggi>().transform, O<Ingranaggi>().transform };
+        g.ingranaggi = new[] { Crea<Ingranaggi>("o").transform, Crea<Ingranaggi>("o").transform };
         g.damping = new[] { 1f, 0.5f };
         g.sogliaSuono = 45;
-        g.suono = C("c");
+        g.suono = Clip("c");
         Host.Frames(10);
         for (int i = 1; i <= 9; i++)
         {
@@ -360,21 +351,21 @@ public class ToyTestsC : Scena
     {
         Avvia();
         Random.InitState(1);
-        var g = O<GestoreMargherita>();
-        g.suono = C("s");
+        var g = Crea<GestoreMargherita>("o");
+        g.suono = Clip("s");
         g.colori = new[] { Color.red, Color.blue, Color.green };
-        g.containerPetali = O(Vector3.zero, g.transform);
+        g.containerPetali = Crea("o", default, g.transform);
         g.petali = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            var pm = O<PetaloMargherita>(V(i - 1, 1), g.containerPetali.transform, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D));
+            var pm = Crea<PetaloMargherita>("o", V(i - 1, 1), g.containerPetali.transform, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D));
             pm.GetComponent<Rigidbody2D>().gravityScale = 0;
             pm.indice = i;
             pm.gestoreMargherita = g;
             pm.gravita = 2;
             g.petali[i] = pm.gameObject;
         }
-        var fondo = O<BoxCollider2D>(V(0, -8));
+        var fondo = Crea<BoxCollider2D>("o", V(0, -8));
         Host.Frames(1);
         Color prima = g.petali[0].GetComponent<SpriteRenderer>().color;
 
@@ -404,23 +395,23 @@ public class ToyTestsC : Scena
     public void J51_PressedPeasPopThenAFreshPodDropsIn()
     {
         Avvia();
-        var g = O<GestorePisello>(V(0, 1));
-        g.contatore = O<TextMesh>();
+        var g = Crea<GestorePisello>("o", V(0, 1));
+        g.contatore = Crea<TextMesh>("o");
         g.contatore.text = "0";
         Sprite alzato = Asset.Sprite("a"), premuto = Asset.Sprite("b");
         g.piselli = new Pisello[2];
         for (int i = 0; i < 2; i++)
         {
-            var p = O<Pisello>(V(i, 1), g.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            var p = Crea<Pisello>("o", V(i, 1), g.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
             p.GetComponent<SpriteRenderer>().sprite = p.spriteAlzato = alzato;
             p.spritePremuto = premuto;
-            p.suono = C("p");
+            p.suono = Clip("p");
             p.gestorePisello = g;
             p.velocitaBullet = 0.2f;
             p.curvaAnimazione = AnimationCurve.Linear(0, 0, 1, 1);
             p.startPositionBullet = p.transform;
-            p.traiettoriaBullet = P(i, 4);
-            p.piselloBullet = P(i, 1);
+            p.traiettoriaBullet = Punto(i, 4);
+            p.piselloBullet = Punto(i, 1);
             p.piselloBullet.gameObject.SetActive(false);
             g.piselli[i] = p;
         }

@@ -6,15 +6,6 @@ using Xunit;
 
 public class ToyTestsD : Scena
 {
-    static AudioSource Canale(int i) => Singleton<GestoreSuoni>.Instance.canali[i];
-
-    static Transform Punto(string nome, Vector3 pos)
-    {
-        Transform t = Host.Create(nome).transform;
-        t.position = pos;
-        return t;
-    }
-
     static GameObject Spento(string nome, Transform padre = null, params System.Type[] tipi)
     {
         GameObject go = Host.Create(nome, padre, tipi);
@@ -24,22 +15,19 @@ public class ToyTestsD : Scena
 
     static Touchable Tasto(string nome, Vector3 pos, Vector3 size, int layer = 0)
     {
-        Touchable t = Host.Create(nome, null, typeof(BoxCollider), typeof(Touchable)).GetComponent<Touchable>();
-        t.transform.position = pos;
+        Touchable t = Crea<Touchable>(nome, pos, null, typeof(BoxCollider));
         t.gameObject.layer = layer;
         t.GetComponent<BoxCollider>().size = size;
         t.layerMask = 1 << layer;
         return t;
     }
 
-    static void Vicino(Vector3 atteso, Vector3 reale) => Assert.True(Vector3.Distance(atteso, reale) < 1e-3f);
-
     static void Gira(float da, float gradi, int passi, float raggio = 2)
     {
-        Vector3 P(float a) => new Vector3(Mathf.Sin(a * Mathf.Deg2Rad), Mathf.Cos(a * Mathf.Deg2Rad)) * raggio;
-        Tocca(P(da), TouchPhase.Began);
-        for (int i = 1; i <= passi; i++) Tocca(P(da + gradi * i / passi), TouchPhase.Moved);
-        Tocca(P(da + gradi), TouchPhase.Ended);
+        Vector3 Punto(float a) => new Vector3(Mathf.Sin(a * Mathf.Deg2Rad), Mathf.Cos(a * Mathf.Deg2Rad)) * raggio;
+        Tocca(Punto(da), TouchPhase.Began);
+        for (int i = 1; i <= passi; i++) Tocca(Punto(da + gradi * i / passi), TouchPhase.Moved);
+        Tocca(Punto(da + gradi), TouchPhase.Ended);
         Host.Touches();
     }
 
@@ -48,9 +36,9 @@ public class ToyTestsD : Scena
     {
         Avvia();
         var t = Host.Create<InterruttoreRompitratta>("Interruttore");
-        Touchable on = Tasto("On", new Vector3(0, 2, 0), new Vector3(1, 1, 0.2f)), off = Tasto("Off", new Vector3(0, -2, 0), new Vector3(1, 1, 0.2f));
+        Touchable on = Tasto("On", V(0, 2), V(1, 1, 0.2f)), off = Tasto("Off", V(0, -2), V(1, 1, 0.2f));
         t.pernoCamera = Host.Create("Perno").transform;
-        t.pulsante = Punto("Pulsante", on.transform.position);
+        t.pulsante = Crea<Transform>("Pulsante", on.transform.position);
         t.posizioneOn = on.transform;
         t.posizioneOff = off.transform;
         t.acceso = true;
@@ -75,7 +63,7 @@ public class ToyTestsD : Scena
         Assert.False(t.acceso);
         Assert.Equal("1", t.scrittaPunti.text);
         Assert.Equal(t.coloreSpento, t.materiale.GetColor("_Color"));
-        Assert.Same(t.suoni[0], Canale(0).clip);
+        Assert.Same(t.suoni[0], Canale().clip);
         Host.Seconds(3);
         Assert.InRange(t.grilli.volume, 0.1f, 0.102f);
         Assert.Equal(off.transform.position, t.pulsante.position);
@@ -95,7 +83,7 @@ public class ToyTestsD : Scena
         lab.pezziSopra = Enumerable.Range(0, 3).Select(i => Spento("Sopra" + i, lab.transform)).ToArray();
         lab.pezziSotto = Enumerable.Range(0, 3).Select(i => Spento("Sotto" + i, lab.transform)).ToArray();
         lab.pallina = Host.Create("Pallina", null, typeof(Rigidbody2D), typeof(CircleCollider2D));
-        lab.partenzaPallina = Punto("Partenza", new Vector3(-1, 3, 0));
+        lab.partenzaPallina = Crea<Transform>("Partenza", V(-1, 3));
         var goal = Host.Create("Traguardo", null, typeof(BoxCollider2D), typeof(LabirintoCollider)).GetComponent<LabirintoCollider>();
         goal.labirinto = lab;
         goal.suonoVittoria = Asset.Clip("vittoria", 1);
@@ -139,8 +127,8 @@ public class ToyTestsD : Scena
         libro.suoni = new[] { Asset.Clip("pagina", 0.4f) };
         RectTransform Rect(float y) { var rt = (RectTransform)Host.Create("Pila", null, typeof(RectTransform)).transform; rt.anchoredPosition = new Vector2(0, y); return rt; }
         (libro.posSotto, libro.posSopra, libro.sottoSX, libro.sottoDX) = (Rect(-100), Rect(100), Rect(0), Rect(0));
-        Sprite S() => Asset.Sprite("pagina");
-        (libro.copertina, libro.pagSXvuota, libro.pagDXvuota, libro.pagSX, libro.pagDX, libro.copertinaBack) = (S(), S(), S(), S(), S(), S());
+        Sprite Pagina() => Asset.Sprite("pagina");
+        (libro.copertina, libro.pagSXvuota, libro.pagDXvuota, libro.pagSX, libro.pagDX, libro.copertinaBack) = (Pagina(), Pagina(), Pagina(), Pagina(), Pagina(), Pagina());
         Host.Frames(1);
 
         Sprite[] pagine = libro.book.bookPages;
@@ -150,13 +138,13 @@ public class ToyTestsD : Scena
         Assert.Equal(new[] { libro.pagDXvuota, libro.copertinaBack }, pagine.Skip(n - 2));
         Assert.All(Enumerable.Range(3, n - 5), i => Assert.Contains(pagine[i], i % 2 == 0 ? new[] { libro.pagDX, libro.pagDXvuota } : new[] { libro.pagSX, libro.pagSXvuota }));
         Assert.Equal("1", libro.testo.text);
-        Assert.Null(Canale(0).clip);
+        Assert.Null(Canale().clip);
         Assert.False(libro.sottoSX.gameObject.activeSelf);
 
         libro.book.currentPage = 4;
         libro.AA();
         Assert.Equal("3", libro.testo.text);
-        Assert.Same(libro.suoni[0], Canale(0).clip);
+        Assert.Same(libro.suoni[0], Canale().clip);
         Assert.True(libro.sottoSX.gameObject.activeSelf && libro.sottoDX.gameObject.activeSelf);
         Assert.Equal(Mathf.Lerp(100, -100, 4f / n), libro.sottoSX.anchoredPosition.y, 3);
         Assert.Equal(Mathf.Lerp(-100, 100, 4f / n), libro.sottoDX.anchoredPosition.y, 3);
@@ -180,34 +168,34 @@ public class ToyTestsD : Scena
         palla.scrittaTutorial = Host.Create("Tutorial");
         palla.pernoDelPerno = Host.Create("Perno").transform;
         palla.spriteRisposta = Host.Create<SpriteRenderer>("Copertura");
-        Input.acceleration = new Vector3(0, -1, 0);
+        Input.acceleration = V(0, -1);
         Host.Frames(1);
-        Input.acceleration = new Vector3(1, 0, 0);
+        Input.acceleration = V(1, 0);
         Host.Frames(30);
         Assert.False(palla.hasShaked);
 
         void Scuoti()
         {
-            for (int i = 0; i < 20; i++) { Input.acceleration = new Vector3(i % 2 == 0 ? 3 : -3, 0, 0); Host.Frames(1); }
-            Input.acceleration = new Vector3(1, 0, 0);
+            for (int i = 0; i < 20; i++) { Input.acceleration = V(i % 2 == 0 ? 3 : -3, 0); Host.Frames(1); }
+            Input.acceleration = V(1, 0);
         }
         Scuoti();
         Assert.False(palla.scrittaTutorial.activeSelf);
         Assert.Equal(1, palla.suonoCassa.volume);
         Host.Seconds(0.5f);
         Assert.Contains(palla.scrittaRisposta.text, palla.risposte);
-        Assert.Same(palla.suonoAppari, Canale(0).clip);
+        Assert.Same(palla.suonoAppari, Canale().clip);
         Assert.Equal(0, palla.suonoCassa.volume);
         Host.Seconds(1);
         Assert.True(palla.rispostaRivelata);
         Assert.True(palla.spriteRisposta.color.a < 0);
 
-        Canale(0).Stop();
+        Canale().Stop();
         Scuoti();
         Assert.True(palla.spriteRisposta.color.a > 1);
         Assert.False(palla.rispostaRivelata);
         Host.Seconds(0.5f);
-        Assert.True(Canale(0).isPlaying);
+        Assert.True(Canale().isPlaying);
         Host.Seconds(1);
         Assert.True(palla.rispostaRivelata);
     }
@@ -253,11 +241,11 @@ public class ToyTestsD : Scena
     {
         Avvia();
         var m = Host.Create<Matita>("Matita");
-        Touchable temperino = Tasto("Temperino", Vector3.zero, new Vector3(5, 9, 0.1f));
+        Touchable temperino = Tasto("Temperino", Vector3.zero, V(5, 9, 0.1f));
         m.centroAngolo = temperino.transform;
-        m.matitaNelTemperino = Punto("Dentro", Vector3.zero);
-        m.matitaFuoriDalTemperino = Punto("Fuori", new Vector3(0, 0, -3));
-        m.containerMatita = Punto("Container", m.matitaFuoriDalTemperino.position);
+        m.matitaNelTemperino = Crea<Transform>("Dentro");
+        m.matitaFuoriDalTemperino = Crea<Transform>("Fuori", V(0, 0, -3));
+        m.containerMatita = Crea<Transform>("Container", m.matitaFuoriDalTemperino.position);
         m.manico = Host.Create("Manico", m.containerMatita).transform;
         m.ombraMatita = Host.Create("Ombra").transform;
         m.particelle = Host.Create<ParticleSystem>("Trucioli");
@@ -265,7 +253,7 @@ public class ToyTestsD : Scena
         m.maxGirata = 720;
         m.lunghezzaNormalizzata = 0;
         m.telecamera = Host.Create("Telecamera").transform;
-        m.posCameraInizio = Punto("CamInizio", new Vector3(0, 0, -10));
+        m.posCameraInizio = Crea<Transform>("CamInizio", V(0, 0, -10));
         m.posCameraFine = m.posCameraInizio;
         m.scrittaPunti = Host.Create<TextMesh>("Punti");
         m.velocitaInserimento = m.velocitaUscita = 0.5f;
@@ -284,7 +272,7 @@ public class ToyTestsD : Scena
         Assert.InRange(m.girataAttuale, 300, 360);
         Assert.Equal(Mathf.Lerp(4, 0.6f, m.girataAttuale / 720), m.manico.localScale.z, 3);
         Assert.True(m.particelle.isPlaying);
-        Assert.Same(m.suoniTempera[0], Canale(0).clip);
+        Assert.Same(m.suoniTempera[0], Canale().clip);
 
         Gira(0, 720, 48);
         Assert.False(m.matitaInserita);
@@ -301,22 +289,22 @@ public class ToyTestsD : Scena
     public void J59_MinigolfAimShootHoleAndPowerCap()
     {
         Avvia();
-        Camera.main.transform.position = new Vector3(0, 10, 0);
+        Camera.main.transform.position = V(0, 10);
         Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
         var g = Host.Create<Minigolf>("Minigolf");
         g.pallina = Host.Create("Pallina", null, typeof(Rigidbody), typeof(SphereCollider), typeof(TrailRenderer)).GetComponent<Rigidbody>();
         g.sciaPallina = g.pallina.GetComponent<TrailRenderer>();
-        g.spawer = Punto("Spawn", new Vector3(0, 0, 2));
+        g.spawer = Crea<Transform>("Spawn", V(0, 0, 2));
         g.freccia = Spento("Freccia").transform;
         g.traiettoria = Spento("Traiettoria").transform;
         g.particelleVittoria = Host.Create<ParticleSystem>("Festa");
         g.scrittaPunti = Host.Create<TextMesh>("Punti");
         g.applauso = Asset.Clip("applauso", 2);
-        g.posizioniBuche = new[] { Punto("Buca0", new Vector3(1, 0, 4)), Punto("Buca1", new Vector3(-1, 0, 4)), Punto("Buca2", new Vector3(0, 0, 4.5f)) };
+        g.posizioniBuche = new[] { Crea<Transform>("Buca0", V(1, 0, 4)), Crea<Transform>("Buca1", V(-1, 0, 4)), Crea<Transform>("Buca2", V(0, 0, 4.5f)) };
         g.buca = Host.Create("Buca", null, typeof(BoxCollider), typeof(TriggerCallback)).transform;
         g.buca.position = g.posizioniBuche[0].position;
         g.buca.GetComponent<TriggerCallback>().callbackEnter.AddPersistentListener(g.TriggerBuca);
-        Touchable t = Tasto("Trigger", g.spawer.position, new Vector3(0.15f, 0.001f, 0.15f), 8);
+        Touchable t = Tasto("Trigger", g.spawer.position, V(0.15f, 0.001f, 0.15f), 8);
         t.transform.localScale = Vector3.one * 40;
         g.trigger = t.transform;
         t.onPress.AddPersistentListener(g.OnPress);
@@ -326,11 +314,11 @@ public class ToyTestsD : Scena
 
         Tocca(g.spawer.position, TouchPhase.Began);
         Assert.True(g.freccia.gameObject.activeSelf);
-        Tocca(new Vector3(0, 0, -0.5f), TouchPhase.Moved);
+        Tocca(V(0, 0, -0.5f), TouchPhase.Moved);
         Assert.True(g.traiettoria.gameObject.activeSelf);
         Assert.InRange(g.potenza, 6.45f, 6.55f);
         Assert.Equal(Vector3.forward, g.traiettoria.forward);
-        Tocca(new Vector3(0, 0, -0.5f), TouchPhase.Ended);
+        Tocca(V(0, 0, -0.5f), TouchPhase.Ended);
         Host.Touches();
         Assert.InRange(g.pallina.velocity.z, 2.5f * 6.45f, 2.5f * 6.55f);
 
@@ -342,13 +330,13 @@ public class ToyTestsD : Scena
             Assert.Equal(g.posizioniBuche[i % 3].position, g.buca.position);
             Assert.Equal(g.spawer.position, g.pallina.position);
         }
-        Assert.Same(g.applauso, Canale(0).clip);
+        Assert.Same(g.applauso, Canale().clip);
 
-        Trascina(g.spawer.position, new Vector3(0, 0, -3.5f));
+        Trascina(g.spawer.position, V(0, 0, -3.5f));
         Assert.Equal(8, g.potenza);
         Assert.Equal(8 * 5.5f, g.pallina.velocity.magnitude, 1);
 
-        Trascina(g.spawer.position, new Vector3(0, 0, -4.5f));
+        Trascina(g.spawer.position, V(0, 0, -4.5f));
         Assert.Equal(Vector3.zero, g.pallina.velocity);
     }
 
@@ -358,7 +346,7 @@ public class ToyTestsD : Scena
         Avvia();
         var mp = Host.Create<MirrorPaint>("MirrorPaint");
         var superficie = Host.Create<BoxCollider>("Superficie");
-        superficie.size = new Vector3(4, 8, 0.1f);
+        superficie.size = V(4, 8, 0.1f);
         superficie.gameObject.layer = 9;
         mp.layerMask = 1 << 9;
         mp.tocchiMassimi = 2;
@@ -369,23 +357,23 @@ public class ToyTestsD : Scena
         mp.pulsanteCancella = Spento("Cancella");
         Host.Frames(1);
 
-        Trascina(new Vector3(1, 1, 0), new Vector3(1.5f, -1, 0));
-        Trascina(new Vector3(-1, 2, 0), new Vector3(0.5f, 3, 0));
+        Trascina(V(1, 1), V(1.5f, -1));
+        Trascina(V(-1, 2), V(0.5f, 3));
         Host.Frames(1);
         Assert.Equal(4, mp.containerScie.childCount);
-        Vicino(new Vector3(0.5f, 3, -0.05f), mp.sciaAttuale.transform.position);
-        Vicino(new Vector3(-0.5f, 3, -0.05f), mp.sciaAttualeMirror.transform.position);
+        Vicino(V(0.5f, 3, -0.05f), mp.sciaAttuale.transform.position);
+        Vicino(V(-0.5f, 3, -0.05f), mp.sciaAttualeMirror.transform.position);
 
         mp.Undo();
         Host.Frames(1);
         Assert.Equal(2, mp.containerScie.childCount);
         Assert.False(mp.pulsanteUndo.activeSelf);
-        Vicino(new Vector3(-1.5f, -1, -0.05f), mp.containerScie.GetChild(1).position);
+        Vicino(V(-1.5f, -1, -0.05f), mp.containerScie.GetChild(1).position);
 
         mp.Cancella();
         Host.Frames(1);
         Assert.Equal(0, mp.containerScie.childCount);
-        Trascina(new Vector3(2.5f, 0, 0), new Vector3(1, 0, 0));
+        Trascina(V(2.5f, 0), V(1, 0));
         Assert.Equal(0, mp.containerScie.childCount);
     }
 }

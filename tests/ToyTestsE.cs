@@ -6,13 +6,6 @@ using Xunit;
 
 public class ToyTestsE : Scena
 {
-    static T Crea<T>(string nome, float x = 0, float y = 0, Transform padre = null, params Type[] altri) where T : Component
-    {
-        GameObject go = Host.Create(nome, padre, typeof(T) == typeof(Transform) ? altri : altri.Append(typeof(T)).ToArray());
-        go.transform.position = V(x, y);
-        return go.GetComponent<T>();
-    }
-
     static Touchable Tatto(Component c, int maschera = -1)
     {
         Touchable t = c.gameObject.AddComponent<Touchable>();
@@ -23,16 +16,13 @@ public class ToyTestsE : Scena
     // The surface behind a toy that follows the finger, cast against on its own layer only.
     static Touchable Sfondo()
     {
-        var fondo = Crea<BoxCollider>("Sfondo");
-        fondo.transform.position = new Vector3(0, 0, 2);
-        fondo.transform.localScale = new Vector3(20, 20, 1);
+        var fondo = Crea<BoxCollider>("Sfondo", V(0, 0, 2));
+        fondo.transform.localScale = V(20, 20, 1);
         fondo.gameObject.layer = 9;
         return Tatto(fondo, 1 << 9);
     }
 
-    static AudioSource Canale(AudioClip clip) => Singleton<GestoreSuoni>.Instance.canali.FirstOrDefault(c => c.clip == clip);
-
-    static Vector3 V(float x, float y) => new Vector3(x, y, 0);
+    static AudioSource CanaleCon(AudioClip clip) => Singleton<GestoreSuoni>.Instance.canali.FirstOrDefault(c => c.clip == clip);
 
     static void Gesto(params Vector3[] punti)
     {
@@ -52,9 +42,9 @@ public class ToyTestsE : Scena
     {
         Avvia();
         UnityEngine.Random.InitState(61);
-        Ninfea n = Crea<Ninfea>("Ninfea", 1, 2, null, typeof(SpriteRenderer));
+        Ninfea n = Crea<Ninfea>("Ninfea", V(1, 2), null, typeof(SpriteRenderer));
         n.spriteFoglia = n.GetComponent<SpriteRenderer>();
-        n.spriteFiore = Crea<SpriteRenderer>("Fiore", 1, 2, n.transform);
+        n.spriteFiore = Crea<SpriteRenderer>("Fiore", V(1, 2), n.transform);
         n.fiore = n.spriteFiore.gameObject;
         (n.coloriNinfea, n.coloriFiore) = (new[] { Color.green, Color.cyan }, new[] { Color.magenta, Color.yellow });
         n.suonoCollisione = Asset.Clip("tonfo", 0.3f);
@@ -76,9 +66,9 @@ public class ToyTestsE : Scena
         Assert.True(visti.Count > 6 && visti.Select(v => v.Item2).Distinct().Count() == 2);
 
         n.SendMessage("OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(1, 1) });
-        Assert.Null(Canale(n.suonoCollisione));
+        Assert.Null(CanaleCon(n.suonoCollisione));
         n.SendMessage("OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(3, 0) });
-        Assert.NotNull(Canale(n.suonoCollisione));
+        Assert.NotNull(CanaleCon(n.suonoCollisione));
         Assert.Equal(15, Vibration.requests.Single());
     }
 
@@ -86,10 +76,10 @@ public class ToyTestsE : Scena
     public void J62_FurTurnsTowardTheTouch()
     {
         Avvia();
-        Pelo pelo = Crea<Pelo>("Pelo", 0, 0, null, typeof(SpriteRenderer), typeof(CircleCollider2D));
-        pelo.mesh = Crea<Transform>("Mesh", 0, 0, pelo.transform);
+        Pelo pelo = Crea<Pelo>("Pelo", default, null, typeof(SpriteRenderer), typeof(CircleCollider2D));
+        pelo.mesh = Crea<Transform>("Mesh", default, pelo.transform);
         pelo.spriteRend = pelo.GetComponent<SpriteRenderer>();
-        var dito = Crea<TrascinaOggetto>("Tocco", 0, 0, null, typeof(CircleCollider2D));
+        var dito = Crea<TrascinaOggetto>("Tocco", default, null, typeof(CircleCollider2D));
         dito.oggetto = pelo.tocco = dito.transform;
         Host.Frames(1);
         foreach (var (punto, verso) in new[] { (V(2, 1), V(2, 1)), (V(0.001f, 3), V(2, 1)), (V(-1, -3), V(-1, -3)) })
@@ -107,12 +97,12 @@ public class ToyTestsE : Scena
     {
         Avvia();
         var ctrl = Host.Create<PendoloController>("Pendoli");
-        Pendolo p = Crea<Pendolo>("Pendolo", 0, 0, ctrl.transform);
-        p.transform.localEulerAngles = new Vector3(0, 0, 10);
+        Pendolo p = Crea<Pendolo>("Pendolo", default, ctrl.transform);
+        p.transform.localEulerAngles = V(0, 0, 10);
         (p.angolo, p.suono) = (30, Asset.Clip("tic", 0.1f));
         (ctrl.velocita, ctrl.pendoli) = (2, new[] { p });
         ctrl.AumentaVelocita();
-        AudioSource canale = Singleton<GestoreSuoni>.Instance.canali[0];
+        AudioSource canale = Canale();
         int clic = 0;
         for (int i = 0; i < 180; i++)
         {
@@ -142,8 +132,8 @@ public class ToyTestsE : Scena
     {
         Avvia();
         // An 8x8 board with a 64-pixel texture: world (x, y) is pixel ((x + 4) * 8, (y + 4) * 8).
-        Pennello p = Crea<Pennello>("Lavagna", 0, 0, null, typeof(MeshRenderer), typeof(MeshCollider));
-        p.transform.localScale = new Vector3(8, 8, 1);
+        Pennello p = Crea<Pennello>("Lavagna", default, null, typeof(MeshRenderer), typeof(MeshCollider));
+        p.transform.localScale = V(8, 8, 1);
         (p.meshCollider, p.rend) = (p.GetComponent<MeshCollider>(), p.GetComponent<MeshRenderer>());
         (p.pennelloGesso, p.pennelloCancellino) = (Tinta(4, Color.white), Tinta(6, Color.black));
         Texture2D tex = (p.tex = new[] { new Texture2D(64, 64) })[0];
@@ -159,8 +149,8 @@ public class ToyTestsE : Scena
         Gesto(V(1, 1), V(2, -1));
         foreach (var (x, y) in new[] { (41, 41), (45, 33), (49, 25) }) Assert.Equal(Color.red, tex.GetPixel(x, y));
         Assert.Equal(Color.black, tex.GetPixel(20, 41));
-        Assert.NotNull(Canale(p.suonoTocco));
-        Assert.NotNull(Canale(p.suonoStriscia));
+        Assert.NotNull(CanaleCon(p.suonoTocco));
+        Assert.NotNull(CanaleCon(p.suonoStriscia));
         Assert.Equal(7, Vibration.requests.Single());
 
         p.Cancellino();
@@ -181,8 +171,8 @@ public class ToyTestsE : Scena
         zen.colliderSassi = zen.meshSassi.Select(m => new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) }).ToArray();
         zen.scrittaTutorial = Crea<Transform>("Txt").gameObject;
         zen.sassiZenTutorial = Host.Create<SpriteRenderer>("Tut");
-        (zen.posizionePietraCielo, zen.containerSassi) = (Crea<Transform>("Cielo", 0, 4), Crea<Transform>("Sassi"));
-        Pietra pietra = Crea<Pietra>("Sasso", 0, 0, zen.transform, typeof(Rigidbody), typeof(MeshFilter), typeof(MeshCollider));
+        (zen.posizionePietraCielo, zen.containerSassi) = (Crea<Transform>("Cielo", V(0, 4)), Crea<Transform>("Sassi"));
+        Pietra pietra = Crea<Pietra>("Sasso", default, zen.transform, typeof(Rigidbody), typeof(MeshFilter), typeof(MeshCollider));
         pietra.gameObject.SetActive(false);
         (pietra.myRigid = pietra.GetComponent<Rigidbody>()).isKinematic = true;
         (pietra.meshFilter, pietra.meshCollider) = (pietra.GetComponent<MeshFilter>(), pietra.GetComponent<MeshCollider>());
@@ -227,12 +217,12 @@ public class ToyTestsE : Scena
         pb.scrittaPunti = Host.Create<TextMesh>("Punti");
         (pb.braccioSx, pb.braccioDx) = (Host.Create<HingeJoint2D>("Sx"), Host.Create<HingeJoint2D>("Dx"));
         (pb.potenzaAlzata, pb.potenzaRitorno) = (800, -300);
-        pb.pallinaRigid = Crea<Rigidbody2D>("Pallina", 0, 0, null, typeof(TrailRenderer));
+        pb.pallinaRigid = Crea<Rigidbody2D>("Pallina", default, null, typeof(TrailRenderer));
         pb.pallina = pb.pallinaRigid.transform;
-        (pb.spawner, pb.lineaMorte) = (Crea<Transform>("Spawner", 2, -3), Crea<Transform>("Morte", 0, -5));
+        (pb.spawner, pb.lineaMorte) = (Crea<Transform>("Spawner", V(2, -3)), Crea<Transform>("Morte", V(0, -5)));
         pb.telecamera = Camera.main.transform;
-        pb.posizioniObiettivo = new[] { Crea<Transform>("A", -1, 2), Crea<Transform>("B", 1, 2), Crea<Transform>("C", 0, 3) };
-        (pb.obiettivo = Crea<Transform>("Obiettivo", 0, 0, null, typeof(Pinball_Obiettivo))).GetComponent<Pinball_Obiettivo>().scriptPinball = pb;
+        pb.posizioniObiettivo = new[] { Crea<Transform>("A", V(-1, 2)), Crea<Transform>("B", V(1, 2)), Crea<Transform>("C", V(0, 3)) };
+        (pb.obiettivo = Crea<Transform>("Obiettivo", default, null, typeof(Pinball_Obiettivo))).GetComponent<Pinball_Obiettivo>().scriptPinball = pb;
         pb.particelle = Host.Create<ParticleSystem>("Fx");
         Pinball_Bumper bumper = Host.Create<Pinball_Bumper>("Bumper");
         bumper.pinballScript = pb;
@@ -265,9 +255,9 @@ public class ToyTestsE : Scena
         }
 
         pb.Tilt();
-        Assert.NotEqual(new Vector3(0, 0, -10), pb.telecamera.position);
+        Assert.NotEqual(V(0, 0, -10), pb.telecamera.position);
         Host.Frames(pb.frameShake);
-        Assert.Equal(new Vector3(0, 0, -10), pb.telecamera.position);
+        Assert.Equal(V(0, 0, -10), pb.telecamera.position);
     }
 
     [Fact]
@@ -277,16 +267,16 @@ public class ToyTestsE : Scena
         Pottery pot = Host.Create<Pottery>("Pottery");
         (pot.velocitaRotazione, pot.maxDeformazione) = (90, 0.5f);
         pot.vaso = Crea<Transform>("Vaso");
-        pot.mesh = Crea<SkinnedMeshRenderer>("Mesh", 0, 0, pot.vaso);
+        pot.mesh = Crea<SkinnedMeshRenderer>("Mesh", default, pot.vaso);
         pot.meshVaso = pot.mesh.transform;
         pot.mesh.sharedMesh = new Mesh { blendShapeCount = 4 };
         pot.blendShapes = new float[4];
-        pot.containerCollider = Crea<Transform>("Anelli", 0, 0, pot.vaso);
+        pot.containerCollider = Crea<Transform>("Anelli", default, pot.vaso);
         pot.colliders = new Transform[2];
         for (int i = 0; i < 2; i++)
         {
-            var anello = Crea<BoxCollider>("Anello", 0, 1.5f - 1.5f * i, pot.containerCollider);
-            (pot.colliders[i] = anello.transform).localScale = new Vector3(1.25f, 1, 1.25f);
+            var anello = Crea<BoxCollider>("Anello", V(0, 1.5f - 1.5f * i), pot.containerCollider);
+            (pot.colliders[i] = anello.transform).localScale = V(1.25f, 1, 1.25f);
             Touchable t = Tatto(anello);
             t.onPress.AddPersistentListener(pot.Toccato);
             t.onKeep.AddPersistentListener(pot.Premuto);
@@ -319,12 +309,12 @@ public class ToyTestsE : Scena
         pz.triggerOverlay = Crea<BoxCollider>("Overlay").gameObject;
         (pz.suonoVittoria, pz.suonoOtturatore) = (Asset.Clip("vittoria", 0.5f), Asset.Clip("otturatore", 0.2f));
         pz.spritePuzzle_1 = pz.spritePuzzle_2 = pz.spritePuzzle_3 = pz.spritePuzzle_4 = new[] { Asset.Sprite("a"), Asset.Sprite("b") };
-        pz.incavi = new[] { Crea<Transform>("Incavo", -1, 2), Crea<Transform>("Incavo", 1, 2) };
+        pz.incavi = new[] { Crea<Transform>("Incavo", V(-1, 2)), Crea<Transform>("Incavo", V(1, 2)) };
         pz.pezzi = new Transform[2];
         for (int i = 0; i < 2; i++)
         {
             int n = i;
-            pz.pezzi[i] = Crea<Transform>("Pezzo", 2 * i - 1, -3, null, typeof(SpriteRenderer), typeof(MeshCollider));
+            pz.pezzi[i] = Crea<Transform>("Pezzo", V(2 * i - 1, -3), null, typeof(SpriteRenderer), typeof(MeshCollider));
             Tatto(pz.pezzi[i]).onPress.AddPersistentListener(() => pz.PezzoSelezionato(n));
         }
         Touchable fondo = Sfondo();
@@ -345,13 +335,13 @@ public class ToyTestsE : Scena
             Host.Seconds(0.2f);
             Assert.Equal(pz.incavi[0].position, pz.pezzi[0].position);
             Gesto(pz.pezzi[1].position, V(1, 2), V(1.1f, 2));
-            Assert.Null(Canale(pz.suonoVittoria));
+            Assert.Null(CanaleCon(pz.suonoVittoria));
             Host.Seconds(0.7f);
-            Assert.NotNull(Canale(pz.suonoVittoria));
+            Assert.NotNull(CanaleCon(pz.suonoVittoria));
             int immagine = pz.numPuzzle;
             Host.Seconds(1);
             Assert.Equal((immagine + 1) % 4, pz.numPuzzle);
-            Assert.NotNull(Canale(pz.suonoOtturatore));
+            Assert.NotNull(CanaleCon(pz.suonoOtturatore));
             Assert.DoesNotContain(true, pz.pezziMessi);
         }
     }
@@ -368,14 +358,14 @@ public class ToyTestsE : Scena
         s.scrittaPugni = Host.Create<TextMesh>("Pugni");
         s.tempoTraColpi = 0.5f;
         Tatto(Crea<BoxCollider>("Centro")).onPress.AddPersistentListener(s.ColpitoCentro);
-        Tatto(Crea<BoxCollider>("Sx", -1.8f)).onDrag.AddPersistentListener(s.ColpitoSinistraSwipe);
-        Tatto(Crea<BoxCollider>("Dx", 1.8f)).onDrag.AddPersistentListener(s.ColpitoDestraSwipe);
+        Tatto(Crea<BoxCollider>("Sx", V(-1.8f, 0))).onDrag.AddPersistentListener(s.ColpitoSinistraSwipe);
+        Tatto(Crea<BoxCollider>("Dx", V(1.8f, 0))).onDrag.AddPersistentListener(s.ColpitoDestraSwipe);
         Host.Frames(1);
 
         Tap(V(0.2f, 0.3f));
         Assert.True(s.astaX.angularVelocity.x > 0);
         Assert.True(s.particellaTransformSystem.isPlaying);
-        Assert.NotNull(Canale(s.suonoPugno));
+        Assert.NotNull(CanaleCon(s.suonoPugno));
         Assert.Equal(7, Vibration.requests.Single());
         Gesto(V(1.5f, 0), V(2.1f, 0.2f));
         Assert.Equal("1", s.scrittaPugni.text);

@@ -7,42 +7,38 @@ using Xunit;
 
 public class ToyTestsF : Scena
 {
-    static GameObject O(string n, Vector3 p = default, params Type[] c) { GameObject g = Host.Create(n, null, c); g.transform.position = p; return g; }
-    static T C<T>(string n, Vector3 p = default) where T : Component => O(n, p, typeof(T)).GetComponent<T>();
-    static Transform T(string n, float x = 0, float y = 0, Transform parent = null) { Transform t = Host.Create(n, parent).transform; t.localPosition = V(x, y); return t; }
+    /// <summary>An empty object at a local position under <paramref name="padre"/>.</summary>
+    static Transform PuntoLocale(string n, float x = 0, float y = 0, Transform padre = null) { Transform t = Host.Create(n, padre).transform; t.localPosition = V(x, y); return t; }
     static GameObject Box(string n, Vector3 p, Vector3 s, Transform parent = null)
     {
         BoxCollider b = Host.Create<BoxCollider>(n, parent);
         b.transform.localPosition = p; b.size = s;
         return b.gameObject;
     }
-    static void Tt(GameObject g, UnityAction<Tocco> press, UnityAction<Tocco> keep, UnityAction<Tocco> release, int dito = 0)
+    static void Toccabile(GameObject g, UnityAction<Tocco> press, UnityAction<Tocco> keep, UnityAction<Tocco> release, int dito = 0)
     {
         Touchable t = g.AddComponent<Touchable>();
         t.indiceTocco = dito; t.layerMask = 1;
         t.onPress.AddPersistentListener(press); t.onKeep.AddPersistentListener(keep); t.onRelease.AddPersistentListener(release);
     }
-    static Vector3 V(float x, float y, float z = 0) => new Vector3(x, y, z);
-    static Material M() => new Material((Shader)null);
-    static AudioSource Canale(int i) => Singleton<GestoreSuoni>.Instance.canali[i];
-    static Touch D(Vector3 p, TouchPhase f, int dito = 0) => Host.Touch(Schermo(p), f, dito);
-    static void Tieni(Vector3 p, float s) { Host.Touches(D(p, TouchPhase.Stationary)); Host.Seconds(s); }
+    static Material Materiale() => new Material((Shader)null);
+    static void Tieni(Vector3 p, float s) { Host.Touches(Dito(p, TouchPhase.Stationary)); Host.Seconds(s); }
 
     [Fact]
     public void J70_VerticalStrokesFlipTouchedSequinsAndRigeneraRecolours()
     {
         Avvia();
-        Sequin s = O("Trigger", default, typeof(SphereCollider), typeof(Sequin)).GetComponent<Sequin>();
+        Sequin s = Crea<Sequin>("Trigger", default, null, typeof(SphereCollider));
         s.gameObject.layer = 2; s.myTrans = s.transform;
-        s.prefabSequin = O("Sequin", V(50, 0), typeof(BoxCollider)); s.prefabSequin.layer = 8;
-        s.direzioneOrientatoInAlto = T("Alto");
+        s.prefabSequin = Crea("Sequin", V(50, 0), null, typeof(BoxCollider)); s.prefabSequin.layer = 8;
+        s.direzioneOrientatoInAlto = PuntoLocale("Alto");
         s.direzioneOrientatoInAlto.rotation = Quaternion.Euler(90, 0, 0);
-        s.angoloAltoSx = T("AltoSx", -2, 2); s.angoloBassoDx = T("BassoDx", 2, -2);
-        s.gapTraRighe = 0.5f; s.distanzaTraFili = 0.35f; s.containerSequin = T("Container");
-        s.coloriCausali = new[] { Color.red }; s.materialeSequin = M();
-        s.riflessoSprite = C<SpriteRenderer>("Riflesso"); s.riflesso = s.riflessoSprite.transform;
+        s.angoloAltoSx = PuntoLocale("AltoSx", -2, 2); s.angoloBassoDx = PuntoLocale("BassoDx", 2, -2);
+        s.gapTraRighe = 0.5f; s.distanzaTraFili = 0.35f; s.containerSequin = PuntoLocale("Container");
+        s.coloriCausali = new[] { Color.red }; s.materialeSequin = Materiale();
+        s.riflessoSprite = Crea<SpriteRenderer>("Riflesso"); s.riflesso = s.riflessoSprite.transform;
         s.sogliaVibra = 0.1f;
-        Tt(Box("Tessuto", V(0, 0, 1), V(10, 10, 0.1f)), s.OnPress, s.Tocca, s.FinisciTratto);
+        Toccabile(Box("Tessuto", V(0, 0, 1), V(10, 10, 0.1f)), s.OnPress, s.Tocca, s.FinisciTratto);
         Host.Frames(1);
         Transform q = s.containerSequin.GetChild(36);
         s.SendMessage("OnTriggerEnter", q.GetComponent<Collider>());
@@ -76,9 +72,9 @@ public class ToyTestsF : Scena
         SingingBowl b = g.AddComponent<SingingBowl>();
         b.suono = g.AddComponent<AudioSource>(); b.suonoDong = g.AddComponent<AudioSource>();
         b.suonoDongClip = Asset.Clip("dong", 2); b.teleCamera = Camera.main;
-        b.layerMask = b.layerMask2 = 1; b.puntatore = T("Puntatore");
-        b.collisore = g.transform; b.mazza = T("Mazza");
-        b.pernoMazza = T("Perno"); b.sogliaTap = 0.2f;
+        b.layerMask = b.layerMask2 = 1; b.puntatore = PuntoLocale("Puntatore");
+        b.collisore = g.transform; b.mazza = PuntoLocale("Mazza");
+        b.pernoMazza = PuntoLocale("Perno"); b.sogliaTap = 0.2f;
         b.modificatoreVolume = 0.005f; b.velocitaFadeOutVolume = 0.5f;
         b.volumeLerpSpeed = b.lerpSpeed = 5;
         Host.Frames(1);
@@ -103,12 +99,12 @@ public class ToyTestsF : Scena
     {
         Avvia();
         Box("Foglio", V(0, 0, 1), V(10, 10, 0.1f));
-        SmoothInk ink = C<SmoothInk>("Ink");
+        SmoothInk ink = Crea<SmoothInk>("Ink");
         ink.layerMask = 1; ink.tocchiMassimi = 2;
-        ink.velocitaLerp = 10; ink.prefabTocco = O("Scia", V(50, 0));
-        ink.pennello = C<SpriteRenderer>("Pennello").transform; ink.containerScie = T("Scie");
+        ink.velocitaLerp = 10; ink.prefabTocco = Crea("Scia", V(50, 0));
+        ink.pennello = Crea<SpriteRenderer>("Pennello").transform; ink.containerScie = PuntoLocale("Scie");
         ink.suoni = new[] { Asset.Clip("ink", 1) };
-        ink.pulsanteUndo = O("Undo"); ink.pulsanteCancella = O("Cancella");
+        ink.pulsanteUndo = Crea("Undo"); ink.pulsanteCancella = Crea("Cancella");
         foreach (GameObject g in new[] { ink.pulsanteUndo, ink.pulsanteCancella }) g.SetActive(false);
         Host.Frames(1);
 
@@ -117,7 +113,7 @@ public class ToyTestsF : Scena
         Host.Seconds(1);
         Assert.InRange(primo.position.x, 1, 1.9f);
         Assert.Equal(primo.position, ink.pennello.position);
-        Assert.Same(ink.suoni[0], Canale(0).clip);
+        Assert.Same(ink.suoni[0], Canale().clip);
         Assert.True(ink.pulsanteUndo.activeSelf && ink.pulsanteCancella.activeSelf);
 
         Trascina(V(-2, 3), V(2, 3));
@@ -139,7 +135,7 @@ public class ToyTestsF : Scena
     public void J74_SynthTouchesSetVolumePitchAndBarsThatFadeWithoutTouches()
     {
         Avvia();
-        Synth sy = C<Synth>("Synth");
+        Synth sy = Crea<Synth>("Synth");
         sy.speaker = Host.Create("Speaker", null, Enumerable.Repeat(typeof(AudioSource), 8).ToArray()).GetComponents<AudioSource>();
         sy.rettangoli = Enumerable.Range(0, 8).Select(i => Host.Create("Barra", null, typeof(RectTransform)).GetComponent<RectTransform>()).ToArray();
         sy.velocitaFadeIn = sy.velocitaFadeInRettangoli = 0.5f; sy.velocitaFadeOut = 1;
@@ -165,9 +161,9 @@ public class ToyTestsF : Scena
     public void J75_SqueezingPushesPasteOutAndAnEmptyTubeIsRefilledOffScreen()
     {
         Avvia();
-        Toothpaste tp = O("Tubo", default, typeof(SkinnedMeshRenderer), typeof(Toothpaste)).GetComponent<Toothpaste>();
+        Toothpaste tp = Crea<Toothpaste>("Tubo", default, null, typeof(SkinnedMeshRenderer));
         tp.mesh = tp.GetComponent<SkinnedMeshRenderer>(); tp.settori = new float[] { 100, 100 };
-        tp.materialeDentifricio = M(); tp.materialeOmbra = M();
+        tp.materialeDentifricio = Materiale(); tp.materialeOmbra = Materiale();
         tp.telecamera = Camera.main.transform; tp.suoni = new[] { Asset.Clip("squish", 1) };
         tp.velocitaSgonfio = 100;
         for (int i = 0; i < 2; i++)
@@ -183,7 +179,7 @@ public class ToyTestsF : Scena
         Assert.Equal(50, tp.settori[1], 0);
         Assert.Equal(50, tp.pastaUscita, 0);
         Assert.Equal(0.75f, tp.materialeDentifricio.GetFloat("_CutOff"), 2);
-        Assert.Same(tp.suoni[0], Canale(0).clip);
+        Assert.Same(tp.suoni[0], Canale().clip);
         Tieni(V(-1, 0), 1);
         Host.Touches();
         Host.Frames(1);
@@ -217,7 +213,7 @@ public class ToyTestsF : Scena
     {
         Avvia();
         UnityEngine.Random.InitState(7);
-        TrisController t = C<TrisController>("Tris");
+        TrisController t = Crea<TrisController>("Tris");
         Func<int, GameObject[]> uis = n => Enumerable.Range(0, n).Select(i => Host.Create("Cella", null, typeof(RectTransform), typeof(Image))).ToArray();
         t.xObj = uis(9); t.oObj = uis(9);
         t.lineeVittoria = uis(8); t.colori = new[] { Color.white, Color.blue, Color.red };
@@ -262,17 +258,17 @@ public class ToyTestsF : Scena
     public void J77_StrokesDrawTrailsAndSinkTheRakeTheWaveClearsThem()
     {
         Avvia();
-        ZenGarden z = C<ZenGarden>("Zen");
-        z.rastrello = O("Rastrello", V(3, -4), typeof(BoxCollider2D)).transform;
+        ZenGarden z = Crea<ZenGarden>("Zen");
+        z.rastrello = Crea("Rastrello", V(3, -4), null, typeof(BoxCollider2D)).transform;
         z.rastrello.gameObject.layer = 8;
-        O("BottoneOnda", V(-3, -4), typeof(BoxCollider2D)).layer = 9;
+        Crea("BottoneOnda", V(-3, -4), null, typeof(BoxCollider2D)).layer = 9;
         z.layerMaskRastrello = (1 << 8) | (1 << 9); z.layerMaskBottoneCancellaOnda = 1 << 9;
-        z.struttura = T("Struttura"); z.onda = C<SpriteRenderer>("Onda", V(0, -10));
+        z.struttura = PuntoLocale("Struttura"); z.onda = Crea<SpriteRenderer>("Onda", V(0, -10));
         z.ondaTrans = z.onda.transform;
-        z.sassi = new[] { C<SpriteRenderer>("Sasso"), C<SpriteRenderer>("Sasso") }; z.ondaAlto = T("Alto");
-        z.ondaBasso = T("Basso", 0, -10); z.ditaObj = new[] { T("Dito"), T("Dito") };
+        z.sassi = new[] { Crea<SpriteRenderer>("Sasso"), Crea<SpriteRenderer>("Sasso") }; z.ondaAlto = PuntoLocale("Alto");
+        z.ondaBasso = PuntoLocale("Basso", 0, -10); z.ditaObj = new[] { PuntoLocale("Dito"), PuntoLocale("Dito") };
         z.ondaEntra = z.ondaEsci = AnimationCurve.Linear(0, 0, 1, 1); z.tempoOndaEntra = z.tempoOndaEsci = 1;
-        z.tempoSu = 0.5f; z.prefabScia = O("Scia", V(50, 0), typeof(TrailRenderer));
+        z.tempoSu = 0.5f; z.prefabScia = Crea("Scia", V(50, 0), null, typeof(TrailRenderer));
         z.prefabScia.tag = "ScieSabbiose"; z.suonoSabbia = Asset.Clip("sabbia", 1);
         z.suonoOnda = Asset.Clip("onda", 1);
         Host.Frames(1);
@@ -281,12 +277,12 @@ public class ToyTestsF : Scena
         Assert.Same(z.transform, GameObject.FindGameObjectsWithTag("ScieSabbiose").Last().transform.parent);
         Assert.True(Vector2.Distance(new Vector2(1, 1), z.ditaObj[0].position) < 0.01f);
         Assert.True(z.rastrello.position.z < 0);
-        Assert.Same(z.suonoSabbia, Canale(0).clip);
+        Assert.Same(z.suonoSabbia, Canale().clip);
         Tap(z.rastrello.position);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("ScieSabbiose").Length);
 
         Tap(V(-3, -4));
-        Assert.Same(z.suonoOnda, Canale(0).clip);
+        Assert.Same(z.suonoOnda, Canale().clip);
         Host.Seconds(1);
         Assert.Equal(0, z.ondaTrans.position.y, 1);
         Host.Seconds(2);
@@ -301,14 +297,14 @@ public class ToyTestsF : Scena
     public void J73_OneFingerStretchesAndFlingsTheBallTwoPinchIt()
     {
         Avvia();
-        StretchBall sb = C<StretchBall>("Stretch");
-        sb.centro = T("Centro"); sb.pallaContainer = C<Rigidbody>("Palla").transform;
-        sb.meshPalla = C<SkinnedMeshRenderer>("Mesh"); sb.materiale = M();
+        StretchBall sb = Crea<StretchBall>("Stretch");
+        sb.centro = PuntoLocale("Centro"); sb.pallaContainer = Crea<Rigidbody>("Palla").transform;
+        sb.meshPalla = Crea<SkinnedMeshRenderer>("Mesh"); sb.materiale = Materiale();
         sb.textureSpaventata = new Texture2D(1, 1); sb.textureDorme = new Texture2D(1, 1);
-        sb.myAudio = C<AudioSource>("Audio"); sb.distanzaRitorno = 3;
+        sb.myAudio = Crea<AudioSource>("Audio"); sb.distanzaRitorno = 3;
         sb.maxTimerRitorno = 0.5f;
         GameObject sfondo = Box("Sfondo", V(0, 0, 0.05f), V(10, 10, 0.1f));
-        for (int d = 0; d < 2; d++) Tt(sfondo, sb.EntraTocco, sb.Deforma, sb.EsciTocco, d);
+        for (int d = 0; d < 2; d++) Toccabile(sfondo, sb.EntraTocco, sb.Deforma, sb.EsciTocco, d);
         Host.Frames(1);
         Rigidbody rb = sb.pallaContainer.GetComponent<Rigidbody>();
 
@@ -328,9 +324,9 @@ public class ToyTestsF : Scena
         Assert.InRange(sb.pallaContainer.position.y, 2, 3);
         Assert.Same(sb.textureDorme, sb.materiale.GetTexture("_MatCap"));
 
-        Host.Touches(D(V(-1, 0), TouchPhase.Began), D(V(1, 0), TouchPhase.Began, 1));
+        Host.Touches(Dito(V(-1, 0), TouchPhase.Began), Dito(V(1, 0), TouchPhase.Began, 1));
         Host.Frames(1);
-        Host.Touches(D(V(-1.5f, 0), TouchPhase.Moved), D(V(1.5f, 0), TouchPhase.Moved, 1));
+        Host.Touches(Dito(V(-1.5f, 0), TouchPhase.Moved), Dito(V(1.5f, 0), TouchPhase.Moved, 1));
         Host.Frames(2);
         Assert.Equal(3, sb.allungamento, 2);
         Assert.Equal(36, sb.meshPalla.GetBlendShapeWeight(1), 1);
@@ -341,22 +337,22 @@ public class ToyTestsF : Scena
     public void J78_DraggingThePullScrubsClicksAndCountsZippers()
     {
         Avvia();
-        Zipper zp = C<Zipper>("Zipper");
-        zp.container = T("Container"); zp.pirulinoChiuso = T("Chiuso", 0, 3, zp.container);
-        zp.pirulinoAperto = T("Aperto", 0, -3, zp.container);
-        zp.limiteGiu = T("Limite", 0, -2.5f, zp.container); zp.pirulino = T("Pull", 0, 3, zp.container);
-        zp.catena = T("Catena", 0, 0, zp.pirulino); zp.fineCatena = T("Fine", 0, 0, zp.catena);
+        Zipper zp = Crea<Zipper>("Zipper");
+        zp.container = PuntoLocale("Container"); zp.pirulinoChiuso = PuntoLocale("Chiuso", 0, 3, zp.container);
+        zp.pirulinoAperto = PuntoLocale("Aperto", 0, -3, zp.container);
+        zp.limiteGiu = PuntoLocale("Limite", 0, -2.5f, zp.container); zp.pirulino = PuntoLocale("Pull", 0, 3, zp.container);
+        zp.catena = PuntoLocale("Catena", 0, 0, zp.pirulino); zp.fineCatena = PuntoLocale("Fine", 0, 0, zp.catena);
         zp.fineCatena.localPosition = Vector3.forward;
-        zp.catenaSu = T("Su", 0, -1.5f, zp.pirulino); zp.catenaGiu = T("Giu", 0, -0.5f, zp.pirulino);
-        Tt(Box("Linguetta", V(0, -1), V(1, 1, 0.1f), zp.pirulino), zp.ToccaPull, zp.MuoviPull, zp.LasciaPull);
+        zp.catenaSu = PuntoLocale("Su", 0, -1.5f, zp.pirulino); zp.catenaGiu = PuntoLocale("Giu", 0, -0.5f, zp.pirulino);
+        Toccabile(Box("Linguetta", V(0, -1), V(1, 1, 0.1f), zp.pirulino), zp.ToccaPull, zp.MuoviPull, zp.LasciaPull);
         AnimationClip clip = new AnimationClip { name = "Animazione_Zip", length = 2 };
-        zp.myAnimation = C<Animation>("Zip"); zp.myAnimation2 = C<Animation>("Zip2");
+        zp.myAnimation = Crea<Animation>("Zip"); zp.myAnimation2 = Crea<Animation>("Zip2");
         zp.myAnimation.AddClip(clip, clip.name); zp.myAnimation2.AddClip(clip, clip.name);
-        zp.colori = new[] { Color.red }; zp.materiale = M();
-        zp.altoparlante = C<AudioSource>("Denti"); zp.altoparlante2 = C<AudioSource>("Fine");
+        zp.colori = new[] { Color.red }; zp.materiale = Materiale();
+        zp.altoparlante = Crea<AudioSource>("Denti"); zp.altoparlante2 = Crea<AudioSource>("Fine");
         zp.altoparlante.clip = zp.suono = Asset.Clip("dente", 0.05f);
         zp.altoparlante2.clip = Asset.Clip("fine", 1); zp.sogliaRumore = 0.3f;
-        zp.scrittaPunti = C<TextMesh>("Punti");
+        zp.scrittaPunti = Crea<TextMesh>("Punti");
         Host.Frames(1);
         Assert.Equal("1", zp.scrittaPunti.text);
         Host.Seconds(1);
