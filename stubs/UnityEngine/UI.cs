@@ -16,14 +16,11 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<Vector3> positions = new List<Vector3>();
-        readonly List<Color> colors = new List<Color>();
-        readonly List<Vector2> uvs = new List<Vector2>();
-        readonly List<int> indices = new List<int>();
         public int currentVertCount => positions.Count;
-        public int currentIndexCount => indices.Count;
-        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
-        public void AddVert(Vector3 position, Color color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
-        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+        public void Clear() => positions.Clear();
+        public void AddVert(Vector3 position, Color color, Vector2 uv0) => positions.Add(position);
+        /// <summary>Triangles are not kept: nothing reads them.</summary>
+        public void AddTriangle(int idx0, int idx1, int idx2) { }
     }
 
     /// <summary>A UI element. Its mesh is built when it is enabled and, once dirtied, before the frame is drawn (after LateUpdate, as the canvas does).</summary>
@@ -33,9 +30,8 @@ namespace UnityEngine.UI
         bool verticesDirty;
         public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
         public RectTransform rectTransform => transform as RectTransform;
-        /// <summary>Vertices and indices of the mesh last built.</summary>
+        /// <summary>Vertices of the mesh last built.</summary>
         public int vertexCount { get; private set; }
-        public int indexCount { get; private set; }
         public int rebuildCount { get; private set; }
 
         public virtual void SetAllDirty() { SetMaterialDirty(); SetVerticesDirty(); }
@@ -48,7 +44,6 @@ namespace UnityEngine.UI
             var vh = new VertexHelper();
             OnPopulateMesh(vh);
             vertexCount = vh.currentVertCount;
-            indexCount = vh.currentIndexCount;
             rebuildCount++;
         }
 
@@ -83,15 +78,10 @@ namespace UnityEngine.UI
         public virtual string text { get => m_Text; set { value ??= ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); } }
     }
 
-    /// <summary>An editable field; setting text shows it in its textComponent.</summary>
+    /// <summary>An editable field.</summary>
     public class InputField : UIBehaviour
     {
         string m_Text = "";
-        public Text textComponent;
-        public string text
-        {
-            get => m_Text;
-            set { m_Text = (value ?? "").Replace("\0", ""); if (textComponent) textComponent.text = m_Text; }
-        }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 }
