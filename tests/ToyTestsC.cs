@@ -392,17 +392,17 @@ public class ToyTestsC : Scena
     }
 
     [Fact]
-    public void J51_PressedPeasPopThenAFreshPodDropsIn()
+    public void J51_ClickedPeasPopThenAFreshPodDropsIn()
     {
-        Avvia();
-        var g = Crea<GestorePisello>("o", V(0, 1));
-        g.contatore = Crea<TextMesh>("o");
+        Transform scena = Host.Prefab("Scene/PISELLO").transform;
+        var g = Crea<GestorePisello>("o", V(0, 1), scena);
+        g.contatore = Crea<TextMesh>("o", default, scena);
         g.contatore.text = "0";
         Sprite alzato = Asset.Sprite("a"), premuto = Asset.Sprite("b");
         g.piselli = new Pisello[2];
         for (int i = 0; i < 2; i++)
         {
-            var p = Crea<Pisello>("o", V(i, 1), g.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            var p = Crea<Pisello>("o", V(2 * i, 1), g.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
             p.GetComponent<SpriteRenderer>().sprite = p.spriteAlzato = alzato;
             p.spritePremuto = premuto;
             p.suono = Clip("p");
@@ -410,22 +410,34 @@ public class ToyTestsC : Scena
             p.velocitaBullet = 0.2f;
             p.curvaAnimazione = AnimationCurve.Linear(0, 0, 1, 1);
             p.startPositionBullet = p.transform;
-            p.traiettoriaBullet = Punto(i, 4);
-            p.piselloBullet = Punto(i, 1);
+            p.traiettoriaBullet = Crea<Transform>("o", V(2 * i, 4), scena);
+            p.piselloBullet = Crea<Transform>("o", V(2 * i, 1), scena);
             p.piselloBullet.gameObject.SetActive(false);
             g.piselli[i] = p;
         }
+        Avvia().CreaScena("PISELLO");
         Host.Frames(1);
+        g = Object.FindObjectOfType<GestorePisello>();
         var primo = g.piselli[0];
-        primo.SendMessage("OnMouseDown");
-        primo.SendMessage("OnMouseDown");
+        Host.Mouse(Schermo(V(0, 1)), false);
+        Host.Frames(2);
+        Assert.False(primo.premuto);
+        Host.Mouse(Schermo(V(0, 1)), true);
+        Host.Frames(2);
+        Host.Mouse(Schermo(V(0, 1)), false);
+        Host.Frames(1);
         Assert.Same(premuto, primo.GetComponent<SpriteRenderer>().sprite);
         Suona(primo.suono);
-        Assert.Equal(new long[] { 7 }, Vibration.requests);
+        Assert.Equal(new long[] { 10, 7 }, Vibration.requests);
         Host.Seconds(0.25f);
         Assert.Equal(primo.traiettoriaBullet.position, primo.piselloBullet.position);
 
-        g.piselli[1].SendMessage("OnMouseDown");
+        Host.Mouse(Schermo(V(1, 3)), true);
+        Host.Frames(1);
+        Assert.Equal(0, g.baccelli);
+        Host.Mouse(Schermo(V(2, 1)), true);
+        Host.Frames(1);
+        Host.Mouse(Schermo(V(2, 1)), false);
         Assert.Equal(1, g.baccelli);
         Host.Seconds(0.45f);
         Assert.InRange(g.transform.position.y, -15, 0);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the frame loop, coroutines, Invoke timers, deferred destroys and the
-// copy made by Instantiate. Order of one frame as Unity documents it: time, Start, FixedUpdate, Update,
-// Invoke timers, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+// copy made by Instantiate. Order of one frame as Unity documents it: time, Start, FixedUpdate, mouse messages,
+// Update, Invoke timers, coroutines, LateUpdate, end-of-frame coroutines, destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -199,6 +199,7 @@ namespace UnityEngine
                 Send("FixedUpdate");
                 Time.inFixedStep = false;
             }
+            MouseMessages();
             Send("Update");
             foreach (Invocation i in invokes.ToArray())
             {
@@ -215,6 +216,19 @@ namespace UnityEngine
             RunCoroutines(true);
             foreach (var d in destroyQueue.ToArray())
                 if (d.time <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
+        }
+
+        /// <summary>As Unity's input does before Update: the object whose collider is under the mouse gets OnMouseDown
+        /// in the frame the left button goes down, and OnMouseOver every frame the pointer is over it.</summary>
+        static void MouseMessages()
+        {
+            Camera camera = Camera.main;
+            if (camera == null) return;
+            GameObject over = Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit) ? hit.collider.gameObject
+                : Physics2D.OverlapPoint(camera.ScreenToWorldPoint(Input.mousePosition))?.gameObject;
+            if (over == null) return;
+            if (Input.GetMouseButtonDown(0)) over.SendMessage("OnMouseDown");
+            over.SendMessage("OnMouseOver");
         }
 
         internal static void DestroyNow(Object o)
