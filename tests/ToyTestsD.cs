@@ -118,39 +118,50 @@ public class ToyTestsD : Scena
     }
 
     [Fact]
-    public void J55_LibroPageChangeShowsNumberSoundsAndMovesStacks()
+    public void J55_ATurnedPageShowsItsNumberSoundsAndMovesTheStacks()
     {
-        Avvia();
-        var libro = Host.Create<Libro>("Libro");
-        libro.book = Host.Create<Book>("Book");
-        libro.testo = Host.Create("Numero", null, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+        Transform scena = Host.Prefab("Scene/LIBRO").transform;
+        var libro = Crea<Libro>("Libro", default, scena);
+        libro.book = Crea<Book>("Book", default, scena);
+        libro.book.OnFlip.AddPersistentListener(libro.AA);
+        libro.testo = Crea<Text>("Numero", default, scena, typeof(RectTransform));
         libro.suoni = new[] { Asset.Clip("pagina", 0.4f) };
-        RectTransform Rect(float y) { var rt = (RectTransform)Host.Create("Pila", null, typeof(RectTransform)).transform; rt.anchoredPosition = new Vector2(0, y); return rt; }
+        RectTransform Rect(float y) { var rt = (RectTransform)Host.Create("Pila", scena, typeof(RectTransform)).transform; rt.anchoredPosition = new Vector2(0, y); return rt; }
         (libro.posSotto, libro.posSopra, libro.sottoSX, libro.sottoDX) = (Rect(-100), Rect(100), Rect(0), Rect(0));
         Sprite Pagina() => Asset.Sprite("pagina");
         (libro.copertina, libro.pagSXvuota, libro.pagDXvuota, libro.pagSX, libro.pagDX, libro.copertinaBack) = (Pagina(), Pagina(), Pagina(), Pagina(), Pagina(), Pagina());
+        Avvia().CreaScena("LIBRO");
         Host.Frames(1);
+        libro = Object.FindObjectOfType<Libro>();
+        Book book = libro.book;
 
-        Sprite[] pagine = libro.book.bookPages;
+        Sprite[] pagine = book.bookPages;
         int n = pagine.Length;
         Assert.True(n % 2 == 0 && n >= 100 && n <= 200);
         Assert.Equal(new[] { libro.copertina, libro.pagSXvuota, libro.pagDX }, pagine.Take(3));
         Assert.Equal(new[] { libro.pagDXvuota, libro.copertinaBack }, pagine.Skip(n - 2));
         Assert.All(Enumerable.Range(3, n - 5), i => Assert.Contains(pagine[i], i % 2 == 0 ? new[] { libro.pagDX, libro.pagDXvuota } : new[] { libro.pagSX, libro.pagSXvuota }));
+        book.TurnBack();
+        Assert.Equal(0, book.currentPage);
         Assert.Equal("1", libro.testo.text);
         Assert.Null(Canale().clip);
         Assert.False(libro.sottoSX.gameObject.activeSelf);
 
-        libro.book.currentPage = 4;
-        libro.AA();
+        book.TurnForward();
+        book.TurnForward();
         Assert.Equal("3", libro.testo.text);
         Assert.Same(libro.suoni[0], Canale().clip);
         Assert.True(libro.sottoSX.gameObject.activeSelf && libro.sottoDX.gameObject.activeSelf);
         Assert.Equal(Mathf.Lerp(100, -100, 4f / n), libro.sottoSX.anchoredPosition.y, 3);
         Assert.Equal(Mathf.Lerp(-100, 100, 4f / n), libro.sottoDX.anchoredPosition.y, 3);
 
-        libro.book.currentPage = n - 2;
-        libro.AA();
+        book.TurnBack();
+        Assert.Equal("2", libro.testo.text);
+        Assert.False(libro.sottoSX.gameObject.activeSelf);
+        Assert.Equal(Mathf.Lerp(100, -100, 2f / n), libro.sottoSX.anchoredPosition.y, 3);
+
+        for (int i = 0; i <= n / 2; i++) book.TurnForward();
+        Assert.Equal(n, book.currentPage);
         Assert.False(libro.sottoDX.gameObject.activeSelf);
     }
 
