@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public class AnimationCurve
     {
-        readonly List<Keyframe> m_Keys = new List<Keyframe>();
+        readonly List<Keyframe> points = new List<Keyframe>();
 
         public WrapMode preWrapMode = WrapMode.ClampForever;
         public WrapMode postWrapMode = WrapMode.ClampForever;
@@ -28,32 +28,32 @@ namespace UnityEngine
 
         public Keyframe[] keys
         {
-            get => m_Keys.ToArray();
+            get => points.ToArray();
             set
             {
-                m_Keys.Clear();
-                if (value != null) m_Keys.AddRange(value);
-                m_Keys.Sort((p, q) => p.time.CompareTo(q.time));
+                points.Clear();
+                if (value != null) points.AddRange(value);
+                points.Sort((p, q) => p.time.CompareTo(q.time));
             }
         }
 
         public float Evaluate(float time)
 
         {
-            int n = m_Keys.Count;
+            int n = points.Count;
             if (n == 0) return 0f;
-            if (n == 1) return m_Keys[0].value;
-            float start = m_Keys[0].time, end = m_Keys[n - 1].time, span = end - start;
+            if (n == 1) return points[0].value;
+            float start = points[0].time, end = points[n - 1].time, span = end - start;
             if (time < start || time > end)
             {
                 WrapMode mode = time < start ? preWrapMode : postWrapMode;
                 if (mode == WrapMode.Loop && span > 0f) time = start + Mathf.Repeat(time - start, span);
                 else if (mode == WrapMode.PingPong && span > 0f) time = start + Mathf.PingPong(time - start, span);
-                else return time < start ? m_Keys[0].value : m_Keys[n - 1].value;
+                else return time < start ? points[0].value : points[n - 1].value;
             }
             int i = 0;
-            while (i < n - 2 && time >= m_Keys[i + 1].time) i++;
-            Keyframe k0 = m_Keys[i], k1 = m_Keys[i + 1];
+            while (i < n - 2 && time >= points[i + 1].time) i++;
+            Keyframe k0 = points[i], k1 = points[i + 1];
             float dt = k1.time - k0.time;
             if (dt <= 0f) return k1.value;
             if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;

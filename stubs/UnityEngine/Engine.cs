@@ -118,7 +118,7 @@ namespace UnityEngine
         {
             if (!owner.owner.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ": its object is not active, so nothing runs");
                 return null;
             }
             var c = new Coroutine { owner = owner, root = routine };
@@ -207,7 +207,7 @@ namespace UnityEngine
                 if (Time.time < i.due) continue;
                 invokes.Remove(i);
                 MethodInfo m = FindMethod(i.target.GetType(), i.method, 0);
-                if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
+                if (m == null) Debug.LogError("Invoke: " + i.target.GetType().Name + " has no method " + i.method);
                 else Guard(() => m.Invoke(i.target, null));
             }
             RunCoroutines(false);
@@ -264,7 +264,7 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static GameObject CloneHierarchy(GameObject source, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        internal static GameObject CloneHierarchy(GameObject source, (Vector3, Quaternion)? pose)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = Copy(source, map);
@@ -273,11 +273,9 @@ namespace UnityEngine
                 if (pair.Value is Component c) Remap(c, (Component)pair.Key, map);
             if (pose.HasValue)
             {
-                copy.transform.SetParent(parent, false);
                 copy.transform.position = pose.Value.Item1;
                 copy.transform.rotation = pose.Value.Item2;
             }
-            else copy.transform.SetParent(parent, worldStays);
             // Awake/OnEnable once the whole copy is in place.
             if (copy.live) Engine.ActivationChanged(copy, false);
             return copy;

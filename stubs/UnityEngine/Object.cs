@@ -36,10 +36,10 @@ namespace UnityEngine
         /// <summary>Assets (materials, meshes, textures…) are copied field by field.</summary>
         internal virtual Object CloneAsset() => (Object)MemberwiseClone();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, (position, rotation));
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, (position, rotation));
 
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        static Object Clone(Object original, (Vector3, Quaternion)? pose)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -50,7 +50,7 @@ namespace UnityEngine
                 asset.name = original.name + "(Clone)";
                 return asset;
             }
-            GameObject copy = Cloner.CloneHierarchy(source, parent, worldStays, pose);
+            GameObject copy = Cloner.CloneHierarchy(source, pose);
             if (original is GameObject) return copy;
             return copy.components[source.components.IndexOf((Component)original)];
         }
@@ -114,7 +114,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in req.types)
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = Attach((Component)Activator.CreateInstance(type, true));
             Cloner.InitSerialized(c);
@@ -232,10 +232,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent, Type requiredComponent2 = null, Type requiredComponent3 = null)
-        {
-            m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3;
-        }
+        internal readonly Type[] types;
+        public RequireComponent(Type type, Type other = null) => types = new[] { type, other };
     }
 }

@@ -5,8 +5,8 @@ namespace UnityEngine
     {
         public struct MinMaxGradient
         {
-            public Color color, colorMin, colorMax;
-            public MinMaxGradient(Color color) { this.color = colorMin = colorMax = color; }
+            public Color color;
+            public MinMaxGradient(Color color) => this.color = color;
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
 
@@ -19,35 +19,14 @@ namespace UnityEngine
         }
 
         MinMaxGradient startColor = Color.white;
-        float duration = 5f;
-        bool loop = true;
-        bool playing;
-        float elapsed, stamp;
 
         public MainModule main => new MainModule(this);
-        /// <summary>Seconds since Play; a system that does not loop stops playing after its duration.</summary>
-        public float time
-        {
-            get
-            {
-                if (!playing) return elapsed;
-                float t = elapsed + Time.time - stamp;
-                if (loop || t < duration) return loop && duration > 0 ? t % duration : t;
-                playing = false;
-                return elapsed = 0;
-            }
-        }
-        public bool isPlaying { get { float _ = time; return playing; } }
-
-        public void Play(bool withChildren = true)
-        {
-            if (isPlaying) return;
-            playing = true;
-            stamp = Time.time;
-        }
-        public void Stop(bool withChildren = true) { playing = false; elapsed = 0; }
+        /// <summary>From Play until Stop: the systems here all loop.</summary>
+        public bool isPlaying { get; private set; }
+        public void Play(bool withChildren = true) => isPlaying = true;
+        public void Stop(bool withChildren = true) => isPlaying = false;
 
         /// <summary>A copy keeps the main module's settings and starts stopped.</summary>
-        internal override void OnCloned(Component original) { playing = false; elapsed = 0; }
+        internal override void OnCloned(Component original) => isPlaying = false;
     }
 }

@@ -8,10 +8,9 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+        public int value { get; set; }
+        public static implicit operator int(LayerMask mask) => mask.value;
+        public static implicit operator LayerMask(int layers) => new LayerMask { value = layers };
     }
 
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }

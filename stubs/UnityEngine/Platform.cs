@@ -102,10 +102,10 @@ namespace UnityEngine
         }
         /// <summary>URLs asked for, in order (nothing is opened).</summary>
         public static readonly List<string> openedUrls = new List<string>();
-        public static bool quitRequested { get; private set; }
         public static void OpenURL(string url) => openedUrls.Add(url);
-        public static void Quit() => quitRequested = true;
-        internal static void Reset() { openedUrls.Clear(); quitRequested = false; version = "1.0"; targetFrameRate = -1; }
+        /// <summary>The host owns the run: nothing to end.</summary>
+        public static void Quit() { }
+        internal static void Reset() { openedUrls.Clear(); version = "1.0"; targetFrameRate = -1; }
     }
 
     /// <summary>Kept in memory for the run.</summary>
@@ -125,8 +125,7 @@ namespace UnityEngine
         /// <summary>Every message logged, and the exceptions alone, for the host to read.</summary>
         public static readonly List<string> messages = new List<string>();
         public static readonly List<Exception> exceptions = new List<Exception>();
-        public static bool echo;
-        static void Write(string kind, object m) { messages.Add(kind + m); if (echo) Console.WriteLine(kind + m); }
+        static void Write(string kind, object m) => messages.Add(kind + m);
         public static void Log(object message) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
@@ -161,7 +160,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            if (!scenes.ContainsKey(sceneName)) throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+            if (!scenes.ContainsKey(sceneName)) throw new ArgumentException("no scene named " + sceneName + " is registered with Host.Scene");
             var op = new AsyncOperation { scene = sceneName };
             loading.Add(op);
             return op;

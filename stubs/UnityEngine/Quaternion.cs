@@ -1,12 +1,12 @@
 // Stand-in for the Unity engine: quaternion rotations as Unity documents them.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
-        public const float kEpsilon = 0.000001f;
+        /// <summary>Two rotations whose dot product is within this of 1 are the same rotation.</summary>
+        const float SameWithin = 1e-6f;
         public float x, y, z, w;
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -44,23 +44,22 @@ namespace UnityEngine
                     ey = Math.Atan2(-2.0 * ((double)x * z - (double)w * y), 1.0 - 2.0 * ((double)y * y + (double)z * z));
                     ez = 0.0;
                 }
-                return new Vector3(MakePositive(ex), MakePositive(ey), MakePositive(ez));
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
             }
             set { this = Euler(value); }
         }
 
-        static float MakePositive(double rad)
+        // An angle of -180..180 as 0..360 degrees; rounding noise just below zero stays there rather than reading as 360.
+        static float Degrees(double radians)
         {
-            const float negativeFlip = -0.0001f * Mathf.Rad2Deg, positiveFlip = 360f + negativeFlip;
-            float a = (float)(rad * (180.0 / Math.PI));
-            if (a < negativeFlip) a += 360f; else if (a > positiveFlip) a -= 360f;
-            return a + 0f;
+            float degrees = (float)(radians * 180.0 / Math.PI);
+            return degrees < -0.005f ? degrees + 360f : degrees == 0f ? 0f : degrees;
         }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float mag = axis.magnitude;
-            if (mag < Vector3.kEpsilon) return identity;
+            if (mag < Vector3.Near) return identity;
             double half = angle * Math.PI / 360.0;
             float s = (float)Math.Sin(half) / mag;
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
@@ -128,7 +127,7 @@ namespace UnityEngine
         public static float Angle(Quaternion a, Quaternion b)
         {
             float dot = Mathf.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
+            return dot > 1f - SameWithin ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
         }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -172,12 +171,7 @@ namespace UnityEngine
                 (xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
+        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - SameWithin;
         public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-        public override bool Equals(object other) => other is Quaternion q && Equals(q);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
     }
 }

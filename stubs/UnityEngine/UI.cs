@@ -26,9 +26,9 @@ namespace UnityEngine.UI
     /// <summary>A UI element. Its mesh is built when it is enabled and, once dirtied, before the frame is drawn (after LateUpdate, as the canvas does).</summary>
     public abstract class Graphic : UIBehaviour
     {
-        Color m_Color = Color.white;
+        Color tint = Color.white;
         bool verticesDirty;
-        public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
+        public virtual Color color { get => tint; set { if (tint == value) return; tint = value; SetVerticesDirty(); } }
         public RectTransform rectTransform => transform as RectTransform;
         /// <summary>Vertices of the mesh last built.</summary>
         public int vertexCount { get; private set; }
@@ -68,20 +68,19 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        Sprite m_Sprite;
-        public Sprite sprite { get => m_Sprite; set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
+        Sprite shown;
+        public Sprite sprite { get => shown; set { if (shown == value) return; shown = value; SetAllDirty(); } }
     }
 
     public class Text : MaskableGraphic
     {
-        string m_Text = "";
-        public virtual string text { get => m_Text; set { value ??= ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); } }
+        string written = "";
+        public virtual string text { get => written; set { value ??= ""; if (written == value) return; written = value; SetVerticesDirty(); } }
     }
 
     /// <summary>An editable field.</summary>
     public class InputField : UIBehaviour
     {
-        string m_Text = "";
-        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        public string text { get; set => field = value ?? ""; } = "";
     }
 }
