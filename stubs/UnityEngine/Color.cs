@@ -26,7 +26,6 @@ namespace UnityEngine
             return dr * dr + dg * dg + db * db + da * da < 1e-10f;
         }
         public static bool operator !=(Color l, Color r) => !(l == r);
-
     }
 
     public struct Rect

@@ -41,7 +41,7 @@ namespace UnityEngine
 
         static Object Clone(Object original, (Vector3, Quaternion)? pose)
         {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (IsNull(original)) throw new ArgumentException("Instantiate: the original is null or destroyed");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {

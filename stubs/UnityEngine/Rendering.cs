@@ -106,7 +106,7 @@ namespace UnityEngine
         public float GetBlendShapeWeight(int index) => index >= 0 && index < weights.Length ? weights[index] : 0f;
         public void SetBlendShapeWeight(int index, float value)
         {
-            if (index < 0) throw new IndexOutOfRangeException("Blend shape index out of range: " + index);
+            if (index < 0) throw new IndexOutOfRangeException("SetBlendShapeWeight: negative index " + index);
             if (index >= weights.Length) Array.Resize(ref weights, index + 1);
             weights[index] = value;
         }
@@ -118,7 +118,7 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => positions[index];
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= positions.Length) Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+            if (index < 0 || index >= positions.Length) Debug.LogError("SetPosition: the line has no point " + index);
             else positions[index] = position;
         }
     }
@@ -175,7 +175,7 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            if (width < 0 || height < 0) throw new ArgumentException("Texture has out of range width / height");
+            if (width < 0 || height < 0) throw new ArgumentException("Texture2D: a negative size");
             this.width = width;
             this.height = height;
             format = textureFormat;
@@ -199,7 +199,7 @@ namespace UnityEngine
         void CheckBlock(int x, int y, int w, int h)
         {
             if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > width || y + h > height)
-                throw new ArgumentException("Texture rectangle is out of bounds (" + x + ", " + y + ", " + w + ", " + h + ") for a " + width + "x" + height + " texture");
+                throw new ArgumentException("pixel block " + x + "," + y + " " + w + "x" + h + " does not fit a " + width + "x" + height + " texture");
         }
 
         /// <summary>Coordinates outside the texture wrap around (the default Repeat wrap mode).</summary>
@@ -218,7 +218,7 @@ namespace UnityEngine
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             CheckBlock(x, y, blockWidth, blockHeight);
-            if (colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
+            if (colors.Length < blockWidth * blockHeight) throw new ArgumentException("SetPixels: fewer colours than the block has pixels");
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) Write((y + j) * width + x + i, colors[j * blockWidth + i]);
         }
