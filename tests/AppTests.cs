@@ -146,6 +146,25 @@ public class AppTests : Scena
     }
 
     [Fact]
+    public void J80_ExitEndsTheAppAndNoFrameRunsAfterIt()
+    {
+        MainScene.BubbleWrap();
+        Controller c = Avvia();
+        c.CreaScena("BUBBLEWRAP");
+        Host.Frames(1);
+        BollaImballaggio[] bolle = UnityEngine.Object.FindObjectOfType<GestoreBubbleWrap>().bolleImballaggio;
+        Tap(bolle[0].transform.position);
+        Assert.True(bolle[0].scoppiata);
+        int frame = Time.frameCount;
+
+        c.Esci();
+        Host.Touches(Dito(bolle[1].transform.position, TouchPhase.Began));
+        Host.Seconds(1);
+        Assert.False(bolle[1].scoppiata);
+        Assert.Equal(frame, Time.frameCount);
+    }
+
+    [Fact]
     public void J79_StartRunsTheAppAndAToy()
     {
         TextWriter standard = Console.Out;

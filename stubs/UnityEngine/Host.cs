@@ -55,7 +55,7 @@ namespace UnityEngine
         /// <summary>What SceneManager runs to build the named scene.</summary>
         public static void Scene(string name, Action build) => SceneManager.scenes[name] = build;
 
-        public static void Frames(int count = 1) { for (int i = 0; i < count; i++) Engine.Frame(); }
+        public static void Frames(int count = 1) { for (int i = 0; i < count && !Application.ended; i++) Engine.Frame(); }
         public static void Seconds(float seconds) => Frames(Mathf.CeilToInt(seconds * 60f - 0.001f));
 
         /// <summary>The key goes down in the next frame.</summary>

@@ -103,9 +103,10 @@ namespace UnityEngine
         /// <summary>URLs asked for, in order (nothing is opened).</summary>
         public static readonly List<string> openedUrls = new List<string>();
         public static void OpenURL(string url) => openedUrls.Add(url);
-        /// <summary>The host owns the run: nothing to end.</summary>
-        public static void Quit() { }
-        internal static void Reset() { openedUrls.Clear(); version = "1.0"; targetFrameRate = -1; }
+        /// <summary>Set by Quit: the app has ended and the host runs no more frames.</summary>
+        internal static bool ended;
+        public static void Quit() => ended = true;
+        internal static void Reset() { openedUrls.Clear(); version = "1.0"; targetFrameRate = -1; ended = false; }
     }
 
     /// <summary>Kept in memory for the run.</summary>
