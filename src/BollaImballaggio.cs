@@ -26,6 +26,7 @@ public class BollaImballaggio : MonoBehaviour
                 if (coll == Physics2D.OverlapPoint(touchPosition))
                 {
                     Scoppia();
+                    break;
                 }
             }
         }

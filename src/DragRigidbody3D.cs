@@ -40,8 +40,8 @@ public class DragRigidbody3D : MonoBehaviour
         if (Input.touchCount == 1)
         {
             Touch touch = Input.GetTouch(0);
-            // Began and Ended are recomputed only while exactly one finger is down, so with zero
-            // or two fingers they keep their last value from the previous frame.
+            // Began and Ended are recomputed only while exactly one finger is down; with zero or
+            // two fingers Began is cleared and Ended keeps its last value.
             inputGiu = (touch.phase == TouchPhase.Began);
             inputOn = true;
             inputSu = (touch.phase == TouchPhase.Ended);
@@ -50,6 +50,7 @@ public class DragRigidbody3D : MonoBehaviour
         else
         {
             inputOn = false;
+            inputGiu = false;
         }
 
         if (inputGiu)
@@ -116,7 +117,8 @@ public class DragRigidbody3D : MonoBehaviour
             posizioneDragger = teleCamera.ScreenToWorldPoint(inputPosition);
             posizioneDragger.z = 0f;
         }
-        if (inputSu && myRigid)
+        // All fingers lifting in one frame ends the drag too.
+        if ((inputSu || Input.touchCount == 0) && myRigid)
         {
             Cancella();
         }

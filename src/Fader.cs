@@ -29,9 +29,10 @@ public class Fader : MonoBehaviour
     
     private IEnumerator FadeOut()
     {
+        float inizio = Time.time;
         while (faderGroup.alpha != 0)
         {
-            faderGroup.alpha = Mathf.Lerp(1f, 0f, Time.time * velocita);
+            faderGroup.alpha = Mathf.Lerp(1f, 0f, (Time.time - inizio) * velocita);
             yield return new WaitForSeconds(.016f);
         }
         

@@ -34,8 +34,8 @@ public class GestoreIngranaggi : MonoBehaviour
         if (Vector3.Cross(Vector3.up, new Vector3(direction.x, direction.y)).z > 0)
            angolo = 360 - angolo;
 
-        // Crossing the 0/360 boundary adds a jump of about 360, which passes sogliaSuono at once.
-        angoliSomma += Mathf.Abs(angolo - oldAngolo);
+        // The change is taken the short way, so crossing the 0/360 boundary adds only the travel.
+        angoliSomma += Mathf.Abs(Mathf.DeltaAngle(oldAngolo, angolo));
         if (timer < 0.1f)
             angoliSomma = 0f;
 

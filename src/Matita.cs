@@ -85,7 +85,7 @@ public class Matita : MonoBehaviour
     }
 
     [Range(0f,1f)]
-    public float lunghezzaNormalizzata = 1;
+    public float lunghezzaNormalizzata = 0;
     public void Gira(Tocco tocco)
     {
         if(!matitaInserita){ return;}

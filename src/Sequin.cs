@@ -262,8 +262,9 @@ public class Sequin : MonoBehaviour {
 
 		float distanza = 1000;
 
-		// Keeps moving the trigger until it is within 1 unit of the release point in x and y.
-		while (distanza > 1) {
+		// Keeps moving the trigger until it is within 1 unit of the release point in x and y, or a
+		// new touch takes it.
+		while (distanza > 1 && !isTouching) {
 
 			distanza = Vector3.Distance (GarvedexFramework.AzzeraAsse(myTrans.position, Asse.z), GarvedexFramework.AzzeraAsse(pos, Asse.z));
 

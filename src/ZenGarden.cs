@@ -211,10 +211,14 @@ public class ZenGarden : MonoBehaviour
         yield return new WaitForSeconds((tempoOndaEntra / 2) + (tempoSu / 2));
 
         // Each trail needs the "ScieSabbiose" tag and a TrailRenderer on that same object; Clear
-        // empties the points but keeps the objects.
+        // empties the points, and the trails of finished strokes are destroyed.
         GameObject[] scieAttive = GameObject.FindGameObjectsWithTag("ScieSabbiose");
         for (int i = 0; i < scieAttive.Length; i++)
+        {
             scieAttive[i].GetComponent<TrailRenderer>().Clear();
+            if (scieAttive[i].transform.parent == transform)
+                Destroy(scieAttive[i]);
+        }
 
         // esce l'onda dal basso
         LeanTween.moveLocalY(ondaTrans.gameObject, ondaBasso.position.y, tempoOndaEsci).setEase(ondaEsci);

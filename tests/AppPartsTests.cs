@@ -61,7 +61,7 @@ public class AppPartsTests : Scena
 
         Host.Seconds(0.3f);
         Assert.InRange(fader.faderGroup.alpha, 0.01f, 0.99f);
-        Host.Seconds(0.4f);
+        Host.Seconds(0.9f);
         Assert.Equal(0, fader.faderGroup.alpha);
         Assert.False(splash.activeSelf);
         Assert.True(splash != null);
