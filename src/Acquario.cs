@@ -103,6 +103,7 @@ public class Acquario : MonoBehaviour {
 			inputPosition = new Vector3(touch.position.x, touch.position.y, 0f);
 		} else {
 			inputOn = false;
+			inputGiu = false;
 		}
 
 		if(inputGiu){
@@ -148,7 +149,7 @@ public class Acquario : MonoBehaviour {
 			GestoreSuoni.Instance.Play(suonoCibo,1,0.1f,1.0f,(int)GestoreSuoni.Canale.Evento,true);
 			// Faccio MoonWalk alla posizione y del cibo
 			ciboScatola.localPosition = new Vector3(ciboScatola.localPosition.x,
-				0.87f + Mathf.Sin(Time.time * 20) * 0.5f,ciboScatola.transform.position.z);
+				0.87f + Mathf.Sin(Time.time * 20) * 0.5f,ciboScatola.localPosition.z);
 
 			// Per ogni pesce vicino al cibo lo giro verso il cibo e lo fermo a mangiare
 			for (int i = 0; i < pesci.Length; i++){
@@ -190,12 +191,13 @@ public class Acquario : MonoBehaviour {
 		StopCoroutine(coroutinePesce[numeroPesce]);
 		LeanTween.cancel(pesci[numeroPesce]);
 
-		// distanza is the distance to the nearer limit. The escape lasts 3 / distanza seconds, so
-		// 1.5 units gives 2 s and 6 units gives 0.5 s.
+		// distanza is the distance to the nearer limit, at least 1. The escape lasts 3 / distanza
+		// seconds, so 1.5 units gives 2 s, 6 units gives 0.5 s and a fish at a limit takes 3 s.
 		float distanza = Mathf.Abs(pesci[numeroPesce].transform.position.x - limiteDx.position.x);
 		if(Mathf.Abs(pesci[numeroPesce].transform.position.x - limiteSx.position.x) < distanza){
 			distanza = Mathf.Abs(pesci[numeroPesce].transform.position.x - limiteSx.position.x);
 		}
+		distanza = Mathf.Max(distanza, 1f);
 
 		// A fish at or right of the tap escapes towards limiteDx; otherwise it goes towards
 		// limiteSx.

@@ -21,6 +21,8 @@ public class Bilancia : MonoBehaviour {
 	void Update () {
 		// More than 7 touches fall into the reset branch and set tocchi to 0.
 		if(Input.touchCount > 0 && Input.touchCount <= 7){
+			// Starts from 0 each frame, so the wheel comes back once no touch is on it.
+			tocchi = 0;
 			// Il ciclo serve per verificare ogni volta se ho tocco sopra il collider, solo se ho più di un touch dato sullo schermo
 			for (int i = 0; i < Input.touchCount; i++){
 				// Prendo la posizione del touch

@@ -11,7 +11,7 @@ public class CameraOrbit : MonoBehaviour
 
     void Start()
     {
-        ratio = Screen.height / Screen.width;    
+        ratio = (float)Screen.height / Screen.width;    
     }
 
     public void Gira(Tocco tocco)

@@ -173,9 +173,9 @@ public class FidgetCube : MonoBehaviour
 
         direction = centroJoystick.position - tocco.posizioneWorld;
         direction = direction.normalized * inclinazioneJoystick;
-        // The joystick looks at a direction vector treated as a point, so the tilt is
-        // inclinazioneJoystick in size, pointing away from the finger.
-        joystick.LookAt(direction, -centroJoystick.right);
+        // The joystick looks at a point inclinazioneJoystick from its centre, away from the
+        // finger.
+        joystick.LookAt(centroJoystick.position + direction, -centroJoystick.right);
 
         Vibra(2);
     }

@@ -20,6 +20,7 @@ public class MirrorPaint : MonoBehaviour
 
 	private Camera teleCamera; //Camera che effettua il raycasting
 	private bool toccato;
+	private bool inizioFuori; //Il tocco attuale è iniziato fuori dalla superficie
 
 	void Start()
 	{
@@ -41,13 +42,14 @@ public class MirrorPaint : MonoBehaviour
 			Touch tocco = Input.GetTouch(i); //Ciclo per la gestione dei singoli crtl
 			Ray ray = teleCamera.ScreenPointToRay(tocco.position);
 
-			// Touches that miss the surface within 20 units are ignored in every phase, including
-			// Began.
+			// Touches that miss the surface within 20 units are ignored in every phase; a Began
+			// that misses only marks the touch, so it does not drag the previous trail.
 			if (Physics.Raycast(ray, out RaycastHit hit, 20, layerMask)) //Se colliso
 			{
 				if (tocco.phase == TouchPhase.Began)
 				{
 					toccato = true;
+					inizioFuori = false;
 				}
 
 				// A new pair is created only on the first Moved after a Began that hit. toccato is
@@ -70,11 +72,15 @@ public class MirrorPaint : MonoBehaviour
 					toccato = false;
 				}
 
-				if (!toccato && sciaAttuale) //Mentre tengo premuto e muovo il dito aggiorno la posizione del marker
+				if (!toccato && sciaAttuale && !inizioFuori) //Mentre tengo premuto e muovo il dito aggiorno la posizione del marker
 									   //trascinando anche la scia
 				{
 					sciaAttuale.transform.position = hit.point;
 				}
+			}
+			else if (tocco.phase == TouchPhase.Began)
+			{
+				inizioFuori = true;
 			}
 		}
 	}

@@ -77,7 +77,7 @@ public class MultiDragRigidbody3D : MonoBehaviour
 								springJoints[id].connectedAnchor = hit.transform.InverseTransformPoint(hit.point);
 
 							//Effettuo calcolo distanza
-							float length = (hit.transform.position - teleCamera.transform.position).magnitude;
+							float length = hit.distance;
 
 							//Facciamo il drag dell'oggetto
 							StartCoroutine(DragObject(id, length));

@@ -55,10 +55,11 @@ public class Pennello : MonoBehaviour
         }
         diagonaleSchermo = (int)Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
         telecamera = Camera.main;
-        // resX and resY are still 0 here because they are assigned further down.
+        // An unassigned slot gets a screen-sized texture; resX and resY are read from it further
+        // down.
         if (tex[caso] == null)
         {
-            tex[caso] = new Texture2D(resX, resY);
+            tex[caso] = new Texture2D(Screen.width, Screen.height);
             tex[caso].filterMode = FilterMode.Bilinear;
         }
         materialeFoglio.mainTexture = tex[caso];
@@ -118,6 +119,9 @@ public class Pennello : MonoBehaviour
         }
         if (Input.touchCount > 0)
         {
+            // A new touch forgets the previous stroke's end, also when it begins off the canvas.
+            if (Input.touches[0].phase == TouchPhase.Began)
+                hitPrima = new RaycastHit();
             RaycastHit hit;
             if (Physics.Raycast(telecamera.ScreenPointToRay(Input.touches[0].position), out hit))
             {
@@ -130,6 +134,9 @@ public class Pennello : MonoBehaviour
                         if (!gomma)
                             Singleton<GestoreSuoni>.Instance.Play(suonoTocco, 1f, 0.1f, 1f, 0, false);
                     }
+                    // A touch that slid onto the canvas starts its stroke where it entered.
+                    if (hitPrima.collider == null)
+                        hitPrima = hit;
                     // Distance between the position and the delta is divided by 3 to set how many
                     // in-between stamps are drawn.
                     precisione = (int)Vector2.Distance(Input.touches[0].position, Input.touches[0].deltaPosition) / 3;

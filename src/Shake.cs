@@ -13,7 +13,8 @@ public class Shake : MonoBehaviour {
 		for (int i = 0; i < rigid.Length; i++) {
 			// Random direction in the xy plane; each axis is scaled by potenzaShake, so the speed
 			// can reach about 1.41 * potenzaShake.
-			rigid [i].velocity = new Vector3 (Random.Range (-1f, 1f), Random.Range (-1f, 1f), 0f) * potenzaShake;
+			if (rigid [i] != null)
+				rigid [i].velocity = new Vector3 (Random.Range (-1f, 1f), Random.Range (-1f, 1f), 0f) * potenzaShake;
 		}
 
 	}
@@ -29,7 +30,7 @@ public class Shake : MonoBehaviour {
 		
 		rigid = new Rigidbody[myRigid.Length];
 		for (int i = 0; i < myRigid.Length; i++) {
-			// Objects without a Rigidbody leave a null entry in the array.
+			// Objects without a Rigidbody leave a null entry in the array, which Scuoti skips.
 			rigid [i] = myRigid [i].GetComponent<Rigidbody>();
 		}
 

@@ -49,6 +49,7 @@ public class SingingBowl : MonoBehaviour {
 			inputPosition = new Vector3 (touch.position.x, touch.position.y, teleCamera.transform.position.z);
 		} else {
 			inputOn = false;
+			inputGiu = false;
 		}
 		if (inputGiu) {
 			Ray ray = teleCamera.ScreenPointToRay (inputPosition);
@@ -96,9 +97,9 @@ public class SingingBowl : MonoBehaviour {
 					angolo = Vector3.Angle (Vector3.right, posizioneNormalizzataCollisore - posizioneNormalizzataPuntatore) > 90f ? 360 - angolo : angolo;
 					pernoMazza.localEulerAngles = new Vector3 (pernoMazza.localEulerAngles.x, Mathf.LerpAngle (pernoMazza.localEulerAngles.y, angolo - 180, Time.deltaTime * lerpSpeed), pernoMazza.localEulerAngles.z);
 
-					// Volume rises with how far the mallet moved around the bowl this frame and is
-					// clamped to 0..1 below.
-					volume += Mathf.Abs (angolo - oldAngolo) * modificatoreVolume;
+					// Volume rises with how far the mallet moved around the bowl this frame, the short
+					// way across 0/360, and is clamped to 0..1 below.
+					volume += Mathf.Abs (Mathf.DeltaAngle (oldAngolo, angolo)) * modificatoreVolume;
 					oldAngolo = angolo;
 				}
 			}

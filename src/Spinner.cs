@@ -57,6 +57,7 @@ public class Spinner : MonoBehaviour {
 			inputPosition = new Vector3 (touch.position.x, touch.position.y, 0);
 		} else {
 			inputOn = false;
+			inputGiu = false;
 		}
 		#endregion
 
@@ -67,8 +68,7 @@ public class Spinner : MonoBehaviour {
 
 			if (Physics.Raycast (ray, out hit, 100, layerMask.value)){
 				// While the spinner turns faster than 10, a touch is only tentative: it has to be
-				// held past sogliaToccato to grab the spinner, otherwise it stops the spinner at
-				// once.
+				// held past sogliaToccato to grab the spinner, so a brief touch does not stop it.
 				if (Mathf.Abs (angoloInerzia) > 10) {
 					toccato = true;
 					posToccoStart = hit.point;
@@ -105,14 +105,19 @@ public class Spinner : MonoBehaviour {
 				posizioneDragger.z = 0;
 				angoloCorrente = Angle360 (Vector3.up, posizioneDragger - spinner.position, Vector3.right);
 				// The rotation follows the finger's angular change around the spinner centre each
-				// frame.
-				deltaAngolo = angoloCorrente - angoloLastFrame;
+				// frame, taken the short way across 0/360.
+				deltaAngolo = Mathf.DeltaAngle (angoloLastFrame, angoloCorrente);
 				spinner.Rotate (-Vector3.forward * deltaAngolo);
 			}
 		}
 		#endregion
 
 		#region Input rilasciato
+		// A touch released before sogliaToccato leaves the spinner turning.
+		if (inputSu) {
+			toccato = false;
+			timerToccato = 0;
+		}
 		if (inputSu && premuto) {
 			premuto = false;
 			Debug.Log (deltaAngolo);
@@ -140,7 +145,9 @@ public class Spinner : MonoBehaviour {
 
 		}
 
-		angoloLastFrame = angoloCorrente;
+		// Only a held spinner tracks the angle, so the one set on touch stays until the grab.
+		if (premuto)
+			angoloLastFrame = angoloCorrente;
 
 		// Sound volume is 0 at rest and 1 at the clamped maximum speed.
 		myAudio.volume = Mathf.Abs (angoloInerzia) / clampInerzia;

@@ -45,8 +45,9 @@ public class StretchBall : MonoBehaviour
             }
             else if (Vector3.Distance(pallaContainer.position, centro.position) < distanzaRitorno)
             {
-                // Within distanzaRitorno of the centre the velocity decays toward zero instead of
-                // snapping.
+                // Within distanzaRitorno of the centre the flight ends and the velocity decays
+                // toward zero instead of snapping.
+                isFliyng = false;
                 pallaContainerRigid.velocity = Vector3.Lerp(pallaContainerRigid.velocity, Vector3.zero, Time.deltaTime * potenzaFrizione);
             }
             else
@@ -100,6 +101,9 @@ public class StretchBall : MonoBehaviour
         if ((toccoOn_0 && !toccoOn_1) || (!toccoOn_0 && toccoOn_1))
         {
             posizioneTocco1 = tocco.posizioneWorld;
+            // Index 1 alone keeps its own position too, for its release.
+            if (tocco.indiceTocco == 1)
+                posizioneTocco2 = tocco.posizioneWorld;
             // Distance is scaled by 1/1.6, so a finger 3.2 units away gives allungamento 2 and
             // blend weight 80.
             allungamento = Vector3.Distance(centro.position, tocco.posizioneWorld) / 1.6f;

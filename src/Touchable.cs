@@ -124,9 +124,8 @@ public class Touchable : MonoBehaviour {
                     if (touch.fingerId == indiceTocco)
                     {
                         inputPress = touch.phase == TouchPhase.Began;
-                        inputRelease = touch.phase == TouchPhase.Ended;
-                        // Moved, Stationary and Canceled all count as keep; a canceled touch never
-                        // raises release.
+                        inputRelease = touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
+                        // Moved and Stationary count as keep; a canceled touch raises release.
                         inputKeep = !inputPress && !inputRelease;
                         break;
                     }
@@ -183,12 +182,15 @@ public class Touchable : MonoBehaviour {
                     }
                 }
             }
+            else
+            {
+                // In Screen mode the whole screen is the object.
+                tocco.isOnGameObject = true;
+            }
 
             // Viewport coordinates clamped to 0..1, so thresholds below are fractions of the
             // screen (0.01 = 1% of width/height).
             coordinate = GetPointerNormalizedPosition();
-            // In Screen mode isOnGameObject is never set true here, so press only fires in World
-            // mode.
             if (inputPress && tocco.isOnGameObject)
             {
                 OnPress(coordinate);

@@ -115,8 +115,8 @@ public class TransizioniUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops every tween on the object and puts back the rotation, position and opacity recorded by
-    /// PrendiReference.
+    /// Stops every tween on the object and puts back the rotation, position, scale and opacity
+    /// recorded by PrendiReference.
     /// </summary>
     private void Resetta()
     {
@@ -127,7 +127,7 @@ public class TransizioniUI : MonoBehaviour
 
         trans.rotation = rotazioneIniziale;
         rect.anchoredPosition = posizioneIniziale;
-        trans.localScale = Vector3.one;
+        trans.localScale = scalaIniziale;
         // The Image is checked first, so a CanvasGroup on the same object is used only when there
         // is no Image.
         if (GetComponent<UnityEngine.UI.Image>())
@@ -308,10 +308,14 @@ public class TransizioniUI : MonoBehaviour
         }
 
         // Activating the object runs OnEnable, which records the rest pose again before the start
-        // values are applied.
+        // values are applied; with onEnable set, that call has already shown it.
         if (gameObject.activeSelf == false)
         {
             gameObject.SetActive(true);
+            if (onEnable && gameObject.activeInHierarchy)
+            {
+                return;
+            }
         }
 
         CalcolaTempoAnimazione(TipoAnimazione.apparizione);

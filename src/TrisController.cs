@@ -261,6 +261,9 @@ public class TrisController : MonoBehaviour {
 		tuoTurno = true;
 		for (int i=0;i<9;i++)
 		{
+			// A fade still running from the last move would hand the turn over on the new board.
+			LeanTween.cancel(xObj[i]);
+			LeanTween.cancel(oObj[i]);
 			xObj[i].SetActive(false);
 			oObj[i].SetActive(false);
 			matrice[i]=0;

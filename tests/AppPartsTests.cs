@@ -199,11 +199,18 @@ public class AppPartsTests : Scena
         Assert.Equal(1, img.color.a);
 
         t.onEnable = true;
+        rect.localScale = V(2, 2, 2);
         t.gameObject.SetActive(true);
         Assert.Equal(Vector3.zero, rect.localScale);
         Host.Seconds(0.8f);
         Assert.Equal(2, appari);
         Assert.Equal(new Vector2(10, 20), rect.anchoredPosition);
+        t.Scompari();
+        Host.Seconds(0.6f);
+        Assert.Equal(V(2, 2, 2), rect.localScale);
+        t.Appari();
+        Host.Seconds(0.8f);
+        Assert.Equal(3, appari);
     }
 
     [Fact]

@@ -137,7 +137,7 @@ public class SceneBehaviourTests : Scena
         Assert.Equal((1f, 1f, 0f), (a.drag, b.drag, c.drag));
         Host.Touches(Dito(V(-1, -3), Moved), Dito(b.position, Stationary, 1));
         Host.Frames(1);
-        Vicino(V(-1, -3), (Vector2)molle[0].transform.position, 0.01f);
+        Vicino(V(-1, -3, -0.5f), molle[0].transform.position, 0.01f);
         Host.Touches(Dito(b.position, Stationary, 1));
         Host.Frames(1);
         Assert.Null(molle[0].connectedBody);
@@ -188,6 +188,7 @@ public class SceneBehaviourTests : Scena
     public void J29_DragTurnsTheOrbitAxesAndTiltAimsTheGyroPivot()
     {
         Avvia();
+        (Screen.width, Screen.height) = (1920, 1080);
         GameObject orbita = Host.Create("Orbita", null, typeof(BoxCollider), typeof(Touchable), typeof(CameraOrbit));
         orbita.transform.localScale = V(8, 8, 1);
         var orbit = orbita.GetComponent<CameraOrbit>();
@@ -205,7 +206,7 @@ public class SceneBehaviourTests : Scena
         gyro.useOnlyAccelerometer = true;
         Input.acceleration = V(0.5f, -0.6f, -0.6f);
         Host.Frames(1);
-        Trascina(Vector3.zero, V(2, 0));
+        Trascina(Vector3.zero, V(3, 0));
         float giroX = orbit.asseX.eulerAngles.y;
         Assert.InRange(giroX, 1, 10);
         Assert.True(Quaternion.identity == orbit.asseY.localRotation);

@@ -86,6 +86,12 @@ public class TouchTests : Scena
         EventSystem.current.pointersOverUI.Add(0);
         Tap(Vector3.zero);
         Assert.Equal(new[] { "release" }, log);
+
+        log.Clear();
+        t.tipoInput = Touchable.TipoInput.Screen;
+        Host.Frames(30);
+        Tap(new Vector3(5, 5, 0));
+        Assert.Equal(new[] { "press", "tap", "release" }, log);
     }
 
     [Fact]

@@ -107,6 +107,15 @@ public class ToyTestsA : Scena
         Assert.Equal(4, a.transform.position.x, 3);
         Assert.True(a.transform.localScale.x < 0);
         Assert.Equal(new[] { false, false }, acquario.isFleeing);
+        Tap(V(4, 1));
+        Host.Seconds(3.1f);
+        Assert.False(acquario.isFleeing[0]);
+        int vibrazioni = Vibration.requests.Count;
+        Tocca(V(-4, 3), Began);
+        Host.Touches(Dito(V(-4, 3), Stationary), Dito(V(-3, 3), Began, 1));
+        Host.Frames(1);
+        Host.Touches();
+        Assert.Equal(vibrazioni + 1, Vibration.requests.Count);
 
         float min = 0, max = 0;
         for (int i = 0; i < 510; i++)

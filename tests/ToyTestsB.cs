@@ -52,6 +52,7 @@ public class ToyTestsB : Scena
         Assert.Equal(new long[] { 5 }, Vibration.requests);
         Dita(1, 0, 45);
         Dita(1, 1, 90);
+        Dita(0, 1, 0);
         Dita(8, 0, 0);
         Dita(1, 0, 45);
         Dita(0, 0, 0);
@@ -292,11 +293,11 @@ public class ToyTestsB : Scena
         Host.Frames(1);
 
         Vector3 Punto(float gradi) => Quaternion.Euler(0, 0, -gradi) * Vector3.up * 2;
-        void Lancia()
+        void Lancia(float da = 0)
         {
-            Tocca(Punto(0), TouchPhase.Began);
-            for (int a = 10; a <= 60; a += 10) Tocca(Punto(a), TouchPhase.Moved);
-            Tocca(Punto(75), TouchPhase.Ended);
+            Tocca(Punto(da), TouchPhase.Began);
+            for (int a = 10; a <= 60; a += 10) Tocca(Punto(da + a), TouchPhase.Moved);
+            Tocca(Punto(da + 75), TouchPhase.Ended);
             Host.Touches();
         }
         Lancia();
@@ -312,6 +313,15 @@ public class ToyTestsB : Scena
         Host.Seconds(1);
         Assert.Equal(0, spinner.angoloInerzia);
         Assert.Equal(0, spinner.myAudio.volume);
+        Lancia(-70);
+        Assert.Equal(15 - 10 / 60f, spinner.angoloInerzia, 3);
+        Tap(Punto(0));
+        Tocca(V(0, 4), TouchPhase.Began);
+        Host.Touches(Dito(V(0, 4), TouchPhase.Stationary));
+        Host.Seconds(0.6f);
+        Host.Touches();
+        Assert.True(spinner.angoloInerzia > 5);
+        Host.Seconds(2);
 
         Lancia();
         Host.Touches(Dito(Vector3.zero, TouchPhase.Began));

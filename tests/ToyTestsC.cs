@@ -146,6 +146,9 @@ public class ToyTestsC : Scena
         Assert.Same(nuovo.GetComponent<Rigidbody>(), e.shakeScript.rigid[3]);
         Assert.NotEqual(posto, e.listaBusteObj[0].transform.position);
         Assert.All(e.shakeScript.rigid.Take(3), r => Assert.Equal(Vector3.zero, r.velocity));
+        e.shakeScript.SetRigidbody(new[] { Crea("o"), nuovo });
+        e.shakeScript.Scuoti();
+        Assert.NotEqual(Vector3.zero, nuovo.GetComponent<Rigidbody>().velocity);
     }
 
     [Fact]
@@ -218,7 +221,7 @@ public class ToyTestsC : Scena
 
         Tieni(V(-2, 0), V(-1.6f, 0.2f));
         Assert.True(f.audioSourceJoystick.volume > 0);
-        Assert.True(Vector3.Angle(Vector3.back, f.joystick.forward) > 10);
+        Assert.True(Vector3.Angle(Vector3.back, f.joystick.forward) > 10 && f.joystick.forward.x < 0);
         Tocca(V(-1.6f, 0.2f), TouchPhase.Ended);
         Assert.Equal(0, f.audioSourceJoystick.volume);
         Assert.True(f.joystick.forward == Vector3.back);

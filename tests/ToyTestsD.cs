@@ -370,6 +370,7 @@ public class ToyTestsD : Scena
 
         Trascina(V(1, 1), V(1.5f, -1));
         Trascina(V(-1, 2), V(0.5f, 3));
+        Trascina(V(2.5f, 0), V(1, 0));
         Host.Frames(1);
         Assert.Equal(4, mp.containerScie.childCount);
         Vicino(V(0.5f, 3, -0.05f), mp.sciaAttuale.transform.position);

@@ -136,7 +136,7 @@ public class ToyTestsE : Scena
         p.transform.localScale = V(8, 8, 1);
         (p.meshCollider, p.rend) = (p.GetComponent<MeshCollider>(), p.GetComponent<MeshRenderer>());
         (p.pennelloGesso, p.pennelloCancellino) = (Tinta(4, Color.white), Tinta(6, Color.black));
-        Texture2D tex = (p.tex = new[] { new Texture2D(64, 64) })[0];
+        (Screen.width, Screen.height, p.tex) = (64, 64, new Texture2D[1]);
         (p.colori, p.coloreFoglio) = (new[] { Color.white, Color.red }, Color.black);
         p.materialeFoglio = new Material((Shader)null);
         p.cursorePennello = Crea<SpriteRenderer>("Gesso").gameObject;
@@ -145,6 +145,7 @@ public class ToyTestsE : Scena
         p.magnitudeStriscia = 0.01f;
         p.vibrazione = true;
         Host.Frames(1);
+        Texture2D tex = p.tex[0];
         p.CambiaColore(1);
         Gesto(V(1, 1), V(2, -1));
         foreach (var (x, y) in new[] { (41, 41), (45, 33), (49, 25) }) Assert.Equal(Color.red, tex.GetPixel(x, y));
@@ -159,6 +160,9 @@ public class ToyTestsE : Scena
         Host.Key(KeyCode.Escape);
         Host.Frames(1);
         Assert.All(tex.GetPixels(), c => Assert.Equal(Color.black, c));
+        p.CambiaColore(1);
+        Gesto(V(-5, -2), V(-2, -2));
+        Assert.Equal((Color.red, Color.black), (tex.GetPixel(13, 17), tex.GetPixel(21, 29)));
     }
 
     [Fact]

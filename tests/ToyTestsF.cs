@@ -92,6 +92,12 @@ public class ToyTestsF : Scena
         Host.Seconds(3);
         Assert.Single(Vibration.requests);
         Assert.True(b.suono.volume < 0.05f);
+        Tocca(Quaternion.Euler(0, 88, 0) * V(2, 0), TouchPhase.Began);
+        Host.Touches(Dito(Quaternion.Euler(0, 88, 0) * V(2, 0), TouchPhase.Stationary));
+        Host.Seconds(0.3f);
+        Tocca(Quaternion.Euler(0, 92, 0) * V(2, 0), TouchPhase.Moved);
+        Assert.True(b.volume < 0.1f);
+        Host.Touches();
     }
 
     [Fact]
@@ -247,6 +253,8 @@ public class ToyTestsF : Scena
             {
                 Assert.Same(t.suoni[1], Canale(1).clip);
                 Assert.All(t.matrice, v => Assert.Equal(0, v));
+                Host.Seconds(1);
+                Assert.All(t.matrice, v => Assert.Equal(0, v));
                 pari = true;
             }
             Host.Seconds(1.5f);
@@ -323,6 +331,12 @@ public class ToyTestsF : Scena
         Assert.False(sb.isFliyng);
         Assert.InRange(sb.pallaContainer.position.y, 2, 3);
         Assert.Same(sb.textureDorme, sb.materiale.GetTexture("_MatCap"));
+        Tocca(default, TouchPhase.Began);
+        Tocca(V(0, -1), TouchPhase.Moved);
+        Tocca(V(0, -1), TouchPhase.Ended);
+        Host.Touches();
+        Host.Seconds(1);
+        Assert.False(sb.isFliyng);
 
         Host.Touches(Dito(V(-1, 0), TouchPhase.Began), Dito(V(1, 0), TouchPhase.Began, 1));
         Host.Frames(1);
