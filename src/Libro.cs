@@ -33,19 +33,19 @@ public class Libro : MonoBehaviour
     public void CreaLibro()
     {
         // Forces an even count (100 to 200) so front and back covers land on a left/right pair.
-        int num = Random.Range(100, 200);
-        if (num % 2 != 0) { num += 1; }
-        book.bookPages = new Sprite[num];
+        int numeroPagine = Random.Range(100, 200);
+        if (numeroPagine % 2 != 0) { numeroPagine += 1; }
+        book.bookPages = new Sprite[numeroPagine];
 
         book.bookPages[0] = copertina;
         book.bookPages[1] = pagSXvuota;
         book.bookPages[2] = pagDX;
-        book.bookPages[num - 1] = copertinaBack;
-        book.bookPages[num - 2] = pagDXvuota;
+        book.bookPages[numeroPagine - 1] = copertinaBack;
+        book.bookPages[numeroPagine - 2] = pagDXvuota;
 
         // Indices 0 to 2 and the last two are fixed; the rest are about 80 percent written pages,
         // with left pages on odd indices and right pages on even ones.
-        for (int i = 3; i < num - 2; i++)
+        for (int i = 3; i < numeroPagine - 2; i++)
         {
             if (i % 2 == 0)
             {

@@ -123,13 +123,13 @@ public class Puzzle : MonoBehaviour
 		// piece.
 		bool[] posizioniPrese = new bool[pezzi.Length];
 		for (int i = 0; i < pezzi.Length; i++) {
-			int num = Random.Range(0, pezzi.Length);
-			while (posizioniPrese[num] == true) {
-				num = Random.Range(0, pezzi.Length);
+			int indicePosizione = Random.Range(0, pezzi.Length);
+			while (posizioniPrese[indicePosizione] == true) {
+				indicePosizione = Random.Range(0, pezzi.Length);
 			}
 
-			LeanTween.move(pezzi[i].gameObject, posizioniCasuali[num], 0.3f);
-			posizioniPrese[num] = true;
+			LeanTween.move(pezzi[i].gameObject, posizioniCasuali[indicePosizione], 0.3f);
+			posizioniPrese[indicePosizione] = true;
 		}
 
 		// Input and colliders come back only after the 0.3 s move tween has finished.

@@ -26,12 +26,12 @@ public class Shake : MonoBehaviour {
 	
 	}
 
-	public void SetRigidbody(GameObject[] myRigid){
+	public void SetRigidbody(GameObject[] oggetti){
 		
-		rigid = new Rigidbody[myRigid.Length];
-		for (int i = 0; i < myRigid.Length; i++) {
+		rigid = new Rigidbody[oggetti.Length];
+		for (int i = 0; i < oggetti.Length; i++) {
 			// Objects without a Rigidbody leave a null entry in the array, which Scuoti skips.
-			rigid [i] = myRigid [i].GetComponent<Rigidbody>();
+			rigid [i] = oggetti [i].GetComponent<Rigidbody>();
 		}
 
 	}

@@ -23,7 +23,7 @@ public class Synth : MonoBehaviour
 
     void Update()
     {
-        float indiceDaPassareAlritmico = 12.5f/100f;
+        float larghezzaColonna = 12.5f/100f;
         if (Input.touchCount>0)
         {           
             // Touch index i drives speaker i, so touches must never outnumber speakers.
@@ -36,7 +36,7 @@ public class Synth : MonoBehaviour
                 float y = (tocco.position.y / Screen.height);
                 float x = (tocco.position.x / Screen.width);
                 // x of 0.3 gives column 2; x at exactly 1.0 would give 8.
-                int rettangoloDaEspandere = (int)(x / indiceDaPassareAlritmico);
+                int rettangoloDaEspandere = (int)(x / larghezzaColonna);
                 rettangoli[rettangoloDaEspandere].sizeDelta = new Vector2(rettangoli[rettangoloDaEspandere].sizeDelta.x, Mathf.Lerp(rettangoli[rettangoloDaEspandere].sizeDelta.y, 100f + y * 1000f, velocitaFadeInRettangoli));              
                 // Columns map to major-scale semitones; the mapping also lists a ninth column.
                 float nota = -1;

@@ -93,12 +93,12 @@ public class TrisController : MonoBehaviour {
 	}
 
 	bool IsPieno()
-	{ int a=0;
+	{ int celleOccupate=0;
 		for (int i=0;i<9;i++)
 		{
-			if (matrice[i]!=0){a++;}
+			if (matrice[i]!=0){celleOccupate++;}
 		}
-		return (a==9);
+		return (celleOccupate==9);
 	}
 
 
