@@ -220,7 +220,6 @@ public class Controller : Singleton<Controller>
     public void Valuta()
     {
         string url = "market://details?id=com.ObvaLix.Antistress";
-        url = "market://details?id=com.ObvaLix.Antistress";
         Application.OpenURL(url);
         rated = 1;
         PlayerPrefs.SetInt("rated", rated);

@@ -112,7 +112,7 @@ public class Libro : MonoBehaviour
 
         // Stack heights move linearly with progress; left goes from top toward bottom and right
         // the other way.
-        sottoSX.anchoredPosition = new Vector2(sottoSX.anchoredPosition.x, Mathf.Lerp(posSopra.anchoredPosition.y, posSotto.anchoredPosition.y, (float)book.currentPage / (float)book.bookPages.Length));
-        sottoDX.anchoredPosition = new Vector2(sottoDX.anchoredPosition.x, Mathf.Lerp(posSotto.anchoredPosition.y, posSopra.anchoredPosition.y, (float)book.currentPage / (float)book.bookPages.Length));
+        sottoSX.anchoredPosition = new Vector2(sottoSX.anchoredPosition.x, Mathf.Lerp(posSopra.anchoredPosition.y, posSotto.anchoredPosition.y, (float)book.currentPage / book.bookPages.Length));
+        sottoDX.anchoredPosition = new Vector2(sottoDX.anchoredPosition.x, Mathf.Lerp(posSotto.anchoredPosition.y, posSopra.anchoredPosition.y, (float)book.currentPage / book.bookPages.Length));
     }
 }

@@ -158,7 +158,7 @@ public class Sequin : MonoBehaviour {
 		if (vibra) {
 			timerVibra += Time.deltaTime;
 			if (timerVibra > sogliaVibra) {
-				Singleton<Controller>.Instance.Vibra(8L);
+				Singleton<Controller>.Instance.Vibra(8);
 				vibra = false;
 				timerVibra = 0;
 			}
