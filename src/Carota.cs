@@ -50,7 +50,7 @@ public class Carota : MonoBehaviour
     {
         isSlicing = true;
         Singleton<Controller>.Instance.Vibra(10);
-        Singleton<GestoreSuoni>.Instance.Play(suonoTaglio, 1.0f, 0.03f, 1.0f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoTaglio, 1.0f, 0.03f, 1.0f, (int)GestoreSuoni.Canale.SoundFx, false);
         animazione.Stop();
         animazione.Play();
         scriptCarota.pezziCarota[tagli].isKinematic = false;

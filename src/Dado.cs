@@ -10,7 +10,7 @@ public class Dado : MonoBehaviour
 
     public void Rumore()
     {
-        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0, suoni.Length)], 1f, randomPitch, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0, suoni.Length)], 1f, randomPitch, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         Singleton<Controller>.Instance.Vibra(3);
     }
 }

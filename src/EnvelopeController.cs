@@ -136,13 +136,13 @@ public class EnvelopeController : MonoBehaviour
     public void Trovato()
     {
         Debug.Log("Trovato!");
-        Singleton<GestoreSuoni>.Instance.Play(suonoTrovato, 1f, 0f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoTrovato, 1f, 0f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         Reset();
     }
 
     public void RumoreShake()
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoShake, 1f, 0.1f, 0.5f, 1, true);
+        Singleton<GestoreSuoni>.Instance.Play(suonoShake, 1f, 0.1f, 0.5f, (int)GestoreSuoni.Canale.Evento, true);
     }
 
 }

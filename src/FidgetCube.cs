@@ -100,7 +100,7 @@ public class FidgetCube : MonoBehaviour
         });
 
 
-        Singleton<GestoreSuoni>.Instance.Play(suonoBottone, 1f, 0.1f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoBottone, 1f, 0.1f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
     }
 
     public void RilasciaBottone(int tasto)
@@ -116,7 +116,7 @@ public class FidgetCube : MonoBehaviour
         sfera.RotateAround(sfera.position, Vector3.up, tocco.delta.x * velocitaRotazioneSferaY * Time.deltaTime);
         sferaY.RotateAround(sfera.position, Vector3.right, tocco.delta.y * velocitaRotazioneSferaX * Time.deltaTime);
         Vibra(2);
-        Singleton<GestoreSuoni>.Instance.Play(suonoSfera, 1f, 0.05f, 0.3f, 1, true);
+        Singleton<GestoreSuoni>.Instance.Play(suonoSfera, 1f, 0.05f, 0.3f, (int)GestoreSuoni.Canale.Evento, true);
     }
 
     public void AzionaInterruttore()
@@ -130,7 +130,7 @@ public class FidgetCube : MonoBehaviour
         boxColliderInterruttoreGiu.enabled = interruttoreAcceso;
         boxColliderInterruttoreSu.enabled = !interruttoreAcceso;
 
-        Singleton<GestoreSuoni>.Instance.Play(suonoInterrutore, 1f, 0.1f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoInterrutore, 1f, 0.1f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         Vibra(15);
         LeanTween.rotateLocal(interruttore.gameObject, rotazione, velocitaInterruttore).setEase(LeanTweenType.easeOutBounce);
     }
@@ -145,7 +145,7 @@ public class FidgetCube : MonoBehaviour
         // Only the gear last picked with PrendiIngranaggio turns, around its own up axis.
         ingranaggi[ingranaggioAttivo].RotateAround(ingranaggi[ingranaggioAttivo].position, ingranaggi[ingranaggioAttivo].up, tocco.delta.x * velocitaIngranaggio * Time.deltaTime);
         Vibra(2);
-        Singleton<GestoreSuoni>.Instance.Play(suonoIngranaggio, 1f, 0.08f, 1f, 1, true);
+        Singleton<GestoreSuoni>.Instance.Play(suonoIngranaggio, 1f, 0.08f, 1f, (int)GestoreSuoni.Canale.Evento, true);
     }
 
     public void EntraJoystick()

@@ -99,7 +99,7 @@ public class Freccette : MonoBehaviour
     IEnumerator Lancio()
     {
         scia.emitting = false;
-        Singleton<GestoreSuoni>.Instance.Play(lancio, 1f, 0.05f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(lancio, 1f, 0.05f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         isLaunching = true;
         // y is clamped to 1 to 6 and then reduced to 0 to 5 for the Lerp. x in -3 to 3 times a
         // sixth of the board width covers half the width either side of 0.
@@ -141,13 +141,13 @@ public class Freccette : MonoBehaviour
 
     void AttivaOmbra()
     {
-        Singleton<GestoreSuoni>.Instance.Play(conficcato, 1f, 0.05f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(conficcato, 1f, 0.05f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         ombra.SetActive(true);
         // Applause plays only when the dart lands inside this fixed box of world coordinates.
         if (target.position.x >= -0.18f)
             if(target.position.x <= 0.18f)
                 if(target.position.y <= 2.31f)
                     if(target.position.y >= 1.96f)
-                        Singleton<GestoreSuoni>.Instance.Play(applausi, 1f, 0f, 1f, 1, false);
+                        Singleton<GestoreSuoni>.Instance.Play(applausi, 1f, 0f, 1f, (int)GestoreSuoni.Canale.Evento, false);
     }
 }

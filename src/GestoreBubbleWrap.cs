@@ -78,7 +78,7 @@ public class GestoreBubbleWrap : MonoBehaviour
         scoppiateTotale++;
         scrittaBolle.text = scoppiateTotale.ToString();
         scoppiate++;
-        Singleton<GestoreSuoni>.Instance.Play(suoniBolla[Random.Range(0, suoniBolla.Length)], 1f, 0.05f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suoniBolla[Random.Range(0, suoniBolla.Length)], 1f, 0.05f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         // When every bubble has popped, the count goes back to 0 and regeneration starts;
         // scoppiateTotale keeps growing for the display.
         if (scoppiate >= bolleDaGenerare)
@@ -92,7 +92,7 @@ public class GestoreBubbleWrap : MonoBehaviour
         // The count is cleared before waiting, so pops during tempoRigenerazione count toward the
         // next round.
         scoppiate = 0;
-        Singleton<GestoreSuoni>.Instance.Play(suonoApplauso, 1f, 0f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoApplauso, 1f, 0f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         yield return new WaitForSecondsRealtime(tempoRigenerazione);
         for (int i = 0; i < bolleDaGenerare; i++)
         {

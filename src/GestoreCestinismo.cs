@@ -61,7 +61,7 @@ public class GestoreCestinismo : MonoBehaviour
 
     IEnumerator Vittoria()
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1f, 0f, 1f, 1, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1f, 0f, 1f, (int)GestoreSuoni.Canale.Evento, false);
         yield return new WaitForSeconds(.5f);
         posCasuale += 1;
         if (posCasuale >= posizioni.Length)

@@ -41,7 +41,7 @@ public class GestoreIngranaggi : MonoBehaviour
 
         if(angoliSomma > sogliaSuono)
         {
-            Singleton<GestoreSuoni>.Instance.Play(suono, 1f, 0.1f, 1f, 0, false);
+            Singleton<GestoreSuoni>.Instance.Play(suono, 1f, 0.1f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
             Singleton<Controller>.Instance.Vibra(5);
             angoliSomma = 0;
         }

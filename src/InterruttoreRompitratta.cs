@@ -128,7 +128,7 @@ public class InterruttoreRompitratta : MonoBehaviour
         acceso = true;
         // The switch-on sound goes to channel 1, the switch-off sound to channel 0, so they do not
         // cut each other off.
-        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0, suoni.Length)], 1, 0, 1, 1);
+        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0, suoni.Length)], 1, 0, 1, (int)GestoreSuoni.Canale.Evento);
         punti += 1;
         scrittaPunti.text = punti.ToString();
         Singleton<Controller>.Instance.Vibra(8);

@@ -10,7 +10,7 @@ public class LabirintoCollider : MonoBehaviour
     public AudioClip suonoVittoria;
     private void OnTriggerEnter2D(Collider2D other)
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1, 0, 1, 1);
+        Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1, 0, 1, (int)GestoreSuoni.Canale.Evento);
         labirinto.GeneraPuzzle();
     }
 }

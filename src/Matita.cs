@@ -75,7 +75,7 @@ public class Matita : MonoBehaviour
             Singleton<Controller>.Instance.Vibra(9);
             angoloTempera = 0;
             particelle.Play();
-            Singleton<GestoreSuoni>.Instance.Play(suoniTempera[Random.Range(0, suoniTempera.Length)],1,.1f,1,0,true);
+            Singleton<GestoreSuoni>.Instance.Play(suoniTempera[Random.Range(0, suoniTempera.Length)],1,.1f,1,(int)GestoreSuoni.Canale.SoundFx,true);
         }
     }
 

@@ -44,7 +44,7 @@ public class Ninfea : MonoBehaviour
         // Sound and vibration fire only for impacts faster than 2 units per second.
         if (collision.relativeVelocity.magnitude > 2) //Se la velocità è superiare ai 2f
         {
-            GestoreSuoni.Instance.Play(suonoCollisione, 1, 0.2f, 1, 1); //Gestore audio
+            GestoreSuoni.Instance.Play(suonoCollisione, 1, 0.2f, 1, (int)GestoreSuoni.Canale.Evento); //Gestore audio
             Controller.Instance.Vibra(15); //Effetto Vibrazione
         }
     }

@@ -28,7 +28,7 @@ public class Pendolo : MonoBehaviour {
 				// suonato latches so the sound plays once per end, resetting once the swing moves
 				// back toward the middle.
 				if(!suonato){
-					Singleton<GestoreSuoni>.Instance.Play(suono,1f,0.1f,0.3f,0,true);
+					Singleton<GestoreSuoni>.Instance.Play(suono,1f,0.1f,0.3f,(int)GestoreSuoni.Canale.SoundFx,true);
 					suonato = true;
 				}
 			}

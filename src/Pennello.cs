@@ -132,7 +132,7 @@ public class Pennello : MonoBehaviour
                         // The first contact becomes the start of the interpolated stroke.
                         hitPrima = hit;
                         if (!gomma)
-                            Singleton<GestoreSuoni>.Instance.Play(suonoTocco, 1f, 0.1f, 1f, 0, false);
+                            Singleton<GestoreSuoni>.Instance.Play(suonoTocco, 1f, 0.1f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
                     }
                     // A touch that slid onto the canvas starts its stroke where it entered.
                     if (hitPrima.collider == null)
@@ -154,7 +154,7 @@ public class Pennello : MonoBehaviour
                             {
                                 if (!gomma)
                                 {
-                                    Singleton<GestoreSuoni>.Instance.Play(suonoStriscia, 1f, 0.25f, 1f, 1, true);
+                                    Singleton<GestoreSuoni>.Instance.Play(suonoStriscia, 1f, 0.25f, 1f, (int)GestoreSuoni.Canale.Evento, true);
                                     if (vibrazione)
                                     {
                                         Singleton<Controller>.Instance.Vibra(7);
@@ -162,7 +162,7 @@ public class Pennello : MonoBehaviour
                                 }
                                 else
                                 {
-                                    Singleton<GestoreSuoni>.Instance.Play(suonoCancellino, 1f, 0.25f, 1f, 1, true);
+                                    Singleton<GestoreSuoni>.Instance.Play(suonoCancellino, 1f, 0.25f, 1f, (int)GestoreSuoni.Canale.Evento, true);
                                 }
                                 // mosso stops the swipe sound from repeating every frame until the
                                 // finger stops, lifts or changes direction.
@@ -201,11 +201,11 @@ public class Pennello : MonoBehaviour
                             {
                                 if (!gomma)
                                 {
-                                    Singleton<GestoreSuoni>.Instance.Play(suonoStriscia, 1f, 0.25f, 1f, 1, true);
+                                    Singleton<GestoreSuoni>.Instance.Play(suonoStriscia, 1f, 0.25f, 1f, (int)GestoreSuoni.Canale.Evento, true);
                                 }
                                 else
                                 {
-                                    Singleton<GestoreSuoni>.Instance.Play(suonoCancellino, 1f, 0.25f, 1f, 1, true);
+                                    Singleton<GestoreSuoni>.Instance.Play(suonoCancellino, 1f, 0.25f, 1f, (int)GestoreSuoni.Canale.Evento, true);
                                 }
                             }
                         }

@@ -110,7 +110,7 @@ public class Pinball : MonoBehaviour
 
     void PlaySuonoBraccio()
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoBraccio, 1f, 0.1f, 0.4f, 1, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoBraccio, 1f, 0.1f, 0.4f, (int)GestoreSuoni.Canale.Evento, false);
         Singleton<Controller>.Instance.Vibra(10);
     }
 
@@ -144,7 +144,7 @@ public class Pinball : MonoBehaviour
 
     public void SpawnaPallina()
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoLancio, 1f, 0f, 1f, 1, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoLancio, 1f, 0f, 1f, (int)GestoreSuoni.Canale.Evento, false);
         pallina.position = spawner.position;
         // Old velocity is cleared before the launch so earlier motion does not carry over.
         pallinaRigid.velocity = Vector2.zero;
@@ -156,7 +156,7 @@ public class Pinball : MonoBehaviour
 
     public void AddPunti(int punti)
     {
-        Singleton<GestoreSuoni>.Instance.Play(suonoBumper, 1f, 0.07f, 1f, 1, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoBumper, 1f, 0.07f, 1f, (int)GestoreSuoni.Canale.Evento, false);
         punteggio += punti;
         scrittaPunti.text = punteggio.ToString();
         AnimazioneScritta();
@@ -189,7 +189,7 @@ public class Pinball : MonoBehaviour
     public void Tilt()
     {
         StartCoroutine(TiltCoroutine());
-        Singleton<GestoreSuoni>.Instance.Play(suonoShake, 1f, 0.07f, 1f, 1, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoShake, 1f, 0.07f, 1f, (int)GestoreSuoni.Canale.Evento, false);
 
     }
 

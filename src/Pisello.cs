@@ -46,7 +46,7 @@ public class Pisello : MonoBehaviour
     {
         premuto = true;
         spriteRenderer.sprite = spritePremuto;
-        Singleton<GestoreSuoni>.Instance.Play(suono, 1f, 0.1f, 1f, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suono, 1f, 0.1f, 1f, (int)GestoreSuoni.Canale.SoundFx, false);
         Singleton<Controller>.Instance.Vibra(7);
         piselloBullet.gameObject.SetActive(true);
         // The bullet flies to the trajectory point over velocitaBullet seconds, shaped by the

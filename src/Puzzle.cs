@@ -207,7 +207,7 @@ public class Puzzle : MonoBehaviour
 			pezziMessi[pezzoSelezionato] = true;
 			// Placed pieces drop to order 0, under anything still being moved.
 			pezzi[pezzoSelezionato].gameObject.GetComponent<SpriteRenderer>().sortingOrder = 0;
-			Singleton<GestoreSuoni>.Instance.Play(suonoPezzoMesso, 1, 0, 0.5f, 0, false);
+			Singleton<GestoreSuoni>.Instance.Play(suonoPezzoMesso, 1, 0, 0.5f, (int)GestoreSuoni.Canale.SoundFx, false);
 		}
 
 		LeanTween.scale(pezzi[pezzoSelezionato].gameObject, Vector3.one, 0.1f);
@@ -241,7 +241,7 @@ public class Puzzle : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.6f);
 		Debug.Log("Bravo!");
-		Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1, 0, 1, 0, false);
+		Singleton<GestoreSuoni>.Instance.Play(suonoVittoria, 1, 0, 1, (int)GestoreSuoni.Canale.SoundFx, false);
 		yield return new WaitForSeconds(1);
 		// Resetting first puts the flash at order 1, above the placed pieces.
 		currentSortingOrder = 0;
@@ -258,7 +258,7 @@ public class Puzzle : MonoBehaviour
 		}
 
 		flash.sortingOrder = currentSortingOrder + 1;
-		Singleton<GestoreSuoni>.Instance.Play(suonoOtturatore, 1, 0, 0.4f, 0, false);
+		Singleton<GestoreSuoni>.Instance.Play(suonoOtturatore, 1, 0, 0.4f, (int)GestoreSuoni.Canale.SoundFx, false);
 		flash.color = Color.white;
 		LeanTween.alpha(flash.gameObject, 0, 1);
 	}

@@ -80,7 +80,7 @@ public class SaccoBoxe : MonoBehaviour
 		previousToccoPosition = tocco.posizione;
 
 		particellaTransform.position = tocco.posizioneWorld;
-		Singleton<GestoreSuoni>.Instance.Play(suonoPugno, 1, 0.2f, 0.8f, 0, false);
+		Singleton<GestoreSuoni>.Instance.Play(suonoPugno, 1, 0.2f, 0.8f, (int)GestoreSuoni.Canale.SoundFx, false);
 		particellaTransformSystem.Play();
 
 		numPugni++;

@@ -62,7 +62,7 @@ public class SmoothInk : MonoBehaviour {
 				// toccato is cleared at once, so one touch makes one stroke.
 				if (touch.phase == TouchPhase.Moved && toccato) {
 					AppariPennello ();
-					Singleton<GestoreSuoni>.Instance.Play (suoni [Random.Range (0, suoni.Length)], 1f, 0.1f, 0.5f, 0, true);
+					Singleton<GestoreSuoni>.Instance.Play (suoni [Random.Range (0, suoni.Length)], 1f, 0.1f, 0.5f, (int)GestoreSuoni.Canale.SoundFx, true);
 					pulsanteCancella.SetActive (true);
 					pulsanteUndo.SetActive (true);
 					sciaAttuale = Instantiate (prefabTocco, hit.point, Quaternion.identity);

@@ -118,6 +118,6 @@ public class Toothpaste : MonoBehaviour
     public void Suona()
     {
         
-        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0,suoni.Length)], 1f, 0.1f, 0.3f, 0,true);
+        Singleton<GestoreSuoni>.Instance.Play(suoni[Random.Range(0,suoni.Length)], 1f, 0.1f, 0.3f, (int)GestoreSuoni.Canale.SoundFx,true);
     }
 }

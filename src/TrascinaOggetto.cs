@@ -35,7 +35,7 @@ public class TrascinaOggetto : MonoBehaviour
             {
                 if (_touch.phase == TouchPhase.Began)
                 {
-                    Singleton<GestoreSuoni>.Instance.Play(audioclip, 1f, 0.2f, 1f, 1, true);
+                    Singleton<GestoreSuoni>.Instance.Play(audioclip, 1f, 0.2f, 1f, (int)GestoreSuoni.Canale.Evento, true);
                 }
             }
 

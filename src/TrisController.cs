@@ -240,10 +240,10 @@ public class TrisController : MonoBehaviour {
 			LeanTween.alpha (lineeVittoria [posLinea].GetComponent<RectTransform>(), 1, 0.8f).setOnComplete(Ripeti);
 			//vittoria
 			if (player == 1) {
-				Singleton<GestoreSuoni>.Instance.Play (suoni [0], 1f, 0f, 1.0f, 1);
+				Singleton<GestoreSuoni>.Instance.Play (suoni [0], 1f, 0f, 1.0f, (int)GestoreSuoni.Canale.Evento);
 			}
 			if (player == 2) {
-				Singleton<GestoreSuoni>.Instance.Play (suoni [2], 1f, 0f, 1.0f, 1);
+				Singleton<GestoreSuoni>.Instance.Play (suoni [2], 1f, 0f, 1.0f, (int)GestoreSuoni.Canale.Evento);
 			}
 			// Input is blocked and vinto set so the opponent's Update stops until Ripeti clears
 			// the board.
@@ -276,7 +276,7 @@ public class TrisController : MonoBehaviour {
 	}
 	void Pareggio()
 	{
-		Singleton<GestoreSuoni>.Instance.Play (suoni [1], 1f, 0f, 1.0f, 1);
+		Singleton<GestoreSuoni>.Instance.Play (suoni [1], 1f, 0f, 1.0f, (int)GestoreSuoni.Canale.Evento);
 		Ripeti ();
 	}
 

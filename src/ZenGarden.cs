@@ -179,7 +179,7 @@ public class ZenGarden : MonoBehaviour
     IEnumerator SuonoSabbia()
     {
         audioIsPlaying = true;
-        Singleton<GestoreSuoni>.Instance.Play(suonoSabbia, 1, 0.2f, 1, 0, false);
+        Singleton<GestoreSuoni>.Instance.Play(suonoSabbia, 1, 0.2f, 1, (int)GestoreSuoni.Canale.SoundFx, false);
         yield return new WaitForSeconds(2);
         audioIsPlaying = false;
     }
@@ -190,7 +190,7 @@ public class ZenGarden : MonoBehaviour
         // reset to 1.
         if (!isAnimating)
         {
-            Singleton<GestoreSuoni>.Instance.Play(suonoOnda, 1, 0.1f, 1, 0, false);
+            Singleton<GestoreSuoni>.Instance.Play(suonoOnda, 1, 0.1f, 1, (int)GestoreSuoni.Canale.SoundFx, false);
             onda.color = new Color(onda.color.r, onda.color.g, onda.color.b, 1);
             StartCoroutine(CancellaCoroutine());
         }
